@@ -1,0 +1,54 @@
+using UnityEngine;
+
+/// <summary>
+/// Freezes the dive at the tutorial point until the player double taps once.
+/// </summary>
+public class FishingStateReadyDoubleClick : IFishingState
+{
+    private bool IsCheckingDoubleClick = false;
+    private float DoubleClickTimer = 0;
+    private float DoubleClcikCheckTime = 0.3f;
+
+    public FishingStateReadyDoubleClick(FishingStateContext fishingStateContext, Fisher fisher) : base(fishingStateContext, fisher)
+    {
+        Fisher.NowState = FishingNowState.ReadyDoubleClick;
+        SingletonMono<MusicManager>.Instance.PlaySound(SoundName.TipsDoubleClick);
+        TipsDoubleClick.Instance.Show();
+    }
+
+    public override void StateWorkFixedUpdate()
+    {
+        CheckDoubleClick();
+    }
+
+    private void CheckDoubleClick()
+    {
+        if (IsCheckingDoubleClick == false)
+        {
+            if (Input.GetMouseButtonDown(0))
+            {
+                IsCheckingDoubleClick = true;
+            }
+        }
+        else if (IsCheckingDoubleClick == true)
+        {
+            DoubleClickTimer += Time.deltaTime;
+            if (Input.GetMouseButtonDown(0) && DoubleClickTimer <= DoubleClcikCheckTime)
+            {
+                // Unlocks double tap from now on, so CheckToReadyDoubleClick never stops the dive
+                // again.
+                Singleton<PlayerDataSystem>.Instance.IsOpenDoubleClick = true;
+                SingletonMono<FishSpawner>.Instance.FishReStartMove();
+                TipsDoubleClick.Instance.Hide();
+                FishingStateContext.SetState(new FishingStateGetDownSpeedDown(FishingStateContext, Fisher));
+            }
+
+            // This also runs in the same frame as a successful tap; it only resets the timer.
+            if (DoubleClickTimer > DoubleClcikCheckTime)
+            {
+                DoubleClickTimer = 0;
+                IsCheckingDoubleClick = false;
+            }
+        }
+    }
+}
