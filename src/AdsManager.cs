@@ -64,6 +64,9 @@ public class AdsManager : SingletonMono<AdsManager>
 
         if (!Application.isEditor)
         {
+            HZBannerShowOptions showOptions = new HZBannerShowOptions();
+            showOptions.Position = HZBannerShowOptions.POSITION_BOTTOM;
+            HZBannerAd.ShowWithOptions(showOptions);
         }
     }
 
@@ -71,6 +74,7 @@ public class AdsManager : SingletonMono<AdsManager>
     {
         if (!Application.isEditor)
         {
+            HZBannerAd.Hide();
         }
     }
 }

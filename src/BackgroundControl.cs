@@ -340,7 +340,7 @@ public class BackgroundControl : SingletonMono<BackgroundControl>
         yield return new WaitForSeconds(0.1f);
         // A transition is never started mid-action; the scene stays on the old period until a
         // later resume finds the fisher idle.
-        if (Fisher.NowState != FisherState.Idle)
+        if (Fisher.NowState != FishingNowState.Idle)
         {
             yield break;
         }

@@ -130,7 +130,7 @@ public class UIManager : SingletonMono<UIManager>
     /// </summary>
     private void BuyDeep(GameObject gameObjectClick)
     {
-        if (Fisher.NowState != FishingState.EmptyHand)
+        if (Fisher.NowState != FishingNowState.Idle)
             return;
 
         if (SingletonMono<GameSystem>.Instance.RealMoney < SingletonMono<GameSystem>.Instance.DeepCost)
@@ -232,7 +232,7 @@ public class UIManager : SingletonMono<UIManager>
 
     private void BuyReward(GameObject gameObjectClick)
     {
-        if (Fisher.NowState != FishingState.EmptyHand)
+        if (Fisher.NowState != FishingNowState.Idle)
             return;
 
         if (SingletonMono<GameSystem>.Instance.RealMoney < SingletonMono<GameSystem>.Instance.RewardCost)
@@ -286,7 +286,7 @@ public class UIManager : SingletonMono<UIManager>
 
     private void BuyOffline(GameObject gameObjectClick)
     {
-        if (Fisher.NowState != FishingState.EmptyHand)
+        if (Fisher.NowState != FishingNowState.Idle)
             return;
 
         if (SingletonMono<GameSystem>.Instance.RealMoney < SingletonMono<GameSystem>.Instance.OfflineCost)
@@ -340,7 +340,7 @@ public class UIManager : SingletonMono<UIManager>
     /// </summary>
     private void OpenSetting(GameObject gameObjectClick)
     {
-        if (Fisher.NowState != FishingState.EmptyHand)
+        if (Fisher.NowState != FishingNowState.Idle)
             return;
 
         SingletonMono<MusicManager>.Instance.PlaySound(SoundName.ButtonYes);
@@ -350,7 +350,7 @@ public class UIManager : SingletonMono<UIManager>
 
     private void OpenAlbum(GameObject gameObjectClick)
     {
-        if (Fisher.NowState != FishingState.EmptyHand)
+        if (Fisher.NowState != FishingNowState.Idle)
             return;
 
         SingletonMono<MusicManager>.Instance.PlaySound(SoundName.ButtonYes);
@@ -360,7 +360,7 @@ public class UIManager : SingletonMono<UIManager>
 
     private void OpenIAP(GameObject gameObjectClick)
     {
-        if (Fisher.NowState != FishingState.EmptyHand)
+        if (Fisher.NowState != FishingNowState.Idle)
             return;
 
         SingletonMono<MusicManager>.Instance.PlaySound(SoundName.ButtonYes);
@@ -378,7 +378,7 @@ public class UIManager : SingletonMono<UIManager>
     /// </summary>
     private void StartFishing(GameObject gameObjectClick)
     {
-        if (Fisher.NowState != FishingState.EmptyHand)
+        if (Fisher.NowState != FishingNowState.Idle)
             return;
 
         Fisher.StartFishing();
