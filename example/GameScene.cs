@@ -178,11 +178,12 @@ public static class GameScene
         Set(timeSkip, "RectTransformThis", timeSkip.transform);
         Ui("TipsDoubleClick", canvasGame, 10000, 0, typeof(TipsDoubleClick));
 
-        // The popups: each is its own RectTransform, parked at x = 10000.
-        foreach (var type in new[] { typeof(PopupTotal), typeof(PopupTotalNoDouble), typeof(PopupOffline), typeof(PopupShare),
-            typeof(PopupAlbum), typeof(PopupOpenGift), typeof(PopupRate), typeof(PopupSetting), typeof(PopupQuit),
-            typeof(PopupIAP), typeof(PopupTipsTime) })
+        // The popups, bottom first: the album's card and gift over the album, the rate popup over all.
+        foreach (var type in new[] { typeof(PopupTotal), typeof(PopupTotalNoDouble), typeof(PopupOffline), typeof(PopupAlbum),
+            typeof(PopupShare), typeof(PopupOpenGift), typeof(PopupTipsTime), typeof(PopupIAP), typeof(PopupSetting),
+            typeof(PopupQuit), typeof(PopupRate) })
         {
+            // Each popup is its own RectTransform, parked at x = 10000.
             var popup = Ui(type.Name, canvasPopup, 10000, 0, type).GetComponent(type);
             Set(popup, "RectTransformThis", popup.transform);
             if (FieldOf(type, "Fisher") != null) Set(popup, "Fisher", fisher);

@@ -50,25 +50,29 @@ public sealed class Host
         Engine.Print("[run] ended at " + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + " s, " + Engine.ExceptionCount + " exceptions");
     }
 
+    static Dictionary<FieldInfo, object> initialStatics;
+
+    /// <summary>Puts every static field of the game's types back to the value it had when the
+    /// program started, as Unity's domain reload does on each start of the player.</summary>
     static void ReloadDomain()
     {
-        var game = typeof(GameSystem).Assembly;
-        var types = new HashSet<Type>();
-        foreach (var type in game.GetTypes())
+        if (initialStatics == null)
         {
-            for (var t = type; t != null && t.Assembly == game; t = t.BaseType)
+            initialStatics = new Dictionary<FieldInfo, object>();
+            var game = typeof(GameSystem).Assembly;
+            foreach (var type in game.GetTypes())
             {
-                if (!t.ContainsGenericParameters) types.Add(t);
+                for (var t = type; t != null && t.Assembly == game; t = t.BaseType)
+                {
+                    if (t.ContainsGenericParameters) continue;
+                    foreach (var field in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (!field.IsLiteral && !field.IsInitOnly) initialStatics[field] = field.GetValue(null);
+                    }
+                }
             }
         }
-        foreach (var type in types)
-        {
-            foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                if (!field.IsLiteral && !field.IsInitOnly) field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-            }
-            type.TypeInitializer?.Invoke(null, null);
-        }
+        foreach (var pair in initialStatics) pair.Key.SetValue(null, pair.Value);
     }
 
     static void Clock(string hours) =>
@@ -84,6 +88,9 @@ public sealed class Host
         {
             case "wait":
                 Engine.Wait(number(1));
+                break;
+            case "until":
+                Until(arg(1), parts.Length > 2 ? number(2) : 60f);
                 break;
             case "down":
                 Down(arg(1));
@@ -149,6 +156,21 @@ public sealed class Host
         }
     }
 
+    /// <summary>Runs frames until the fisher is in one of the states, or one of the popups is open
+    /// ("Idle|PopupOffline"), for at most the given seconds.</summary>
+    void Until(string what, float seconds)
+    {
+        var wanted = what.Split('|');
+        for (int i = 0; i * Time.deltaTime < seconds && Engine.Running; i++)
+        {
+            var fisher = UnityEngine.Object.FindObjectOfType<Fisher>();
+            if (fisher != null && wanted.Contains(fisher.NowState.ToString())) return;
+            if (UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Any(m => wanted.Contains(m.GetType().Name) && SceneReport.OnScreen(m))) return;
+            Engine.Frame();
+        }
+        Engine.Print("[run] still waiting for " + what);
+    }
+
     bool Down(string spec)
     {
         var target = TargetObject(spec);
@@ -192,7 +214,13 @@ public sealed class Host
             if (t is RectTransform rect && Math.Abs(rect.anchoredPosition.x) >= 5000) return "is off screen";
             if (t.localScale.x == 0 || t.localScale.y == 0) return "is at zero scale";
         }
-        return null;
+        var top = SceneReport.OpenPopups().LastOrDefault();
+        if (top == null) return null;
+        for (var t = target.transform; t != null; t = t.parent)
+        {
+            if (t == top.transform) return null;
+        }
+        return "is behind " + top.GetType().Name;
     }
 
     GameObject TargetObject(string spec)
@@ -209,12 +237,15 @@ public sealed class Host
     }
 
     /// <summary>"Component.field" is that component's serialized object, "Component" its object,
-    /// and "Component#n" the n-th such component in the scene.</summary>
+    /// "Component#n" the n-th such component in the scene, and any other name an object's name.</summary>
     public static object Target(string spec, Type fallback)
     {
         string typeName = spec.Split('.', '#')[0];
         var type = FindType(typeName) ?? fallback;
-        if (type == null) return null;
+        if (FindType(typeName) == null)
+        {
+            return UnityEngine.Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.name == spec)?.gameObject;
+        }
         int index = spec.Contains('#') ? int.Parse(spec.Split('#')[1].Split('.')[0]) : 0;
         var found = Engine.Running ? UnityEngine.Object.FindObjectsOfType<Component>().Where(type.IsInstanceOfType).ElementAtOrDefault(index) : null;
         if (found == null || !spec.Contains('.')) return found;

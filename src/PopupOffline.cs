@@ -93,6 +93,7 @@ public class PopupOffline : SingletonMono<PopupOffline>
             return;
         }
         SingletonMono<MusicManager>.Instance.PlaySound(SoundName.ButtonYes);
+        AnalyticsManager.ClickOfflineDouble();
         this.AdsDo();
     }
 

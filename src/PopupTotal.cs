@@ -122,6 +122,7 @@ public class PopupTotal : SingletonMono<PopupTotal> {
     }
     private void CollectX2(GameObject gameObjectClick) {
         SingletonMono<MusicManager>.Instance.PlaySound(SoundName.ButtonYes);
+        AnalyticsManager.ClickFishingDouble();
         this.AdsDoDouble();
     }
     private void CollectX3(GameObject gameObjectClick) {
