@@ -198,8 +198,7 @@ public class FishSpawner : SingletonMono<FishSpawner> {
                             countNow++;
                         }
                     }
-                }
-                if (saveData.State[j] == 1) {
+                } else if (saveData.State[j] == 1) {
                     FishObjectsRare.Add(CloneFishObject(id, j));
                 }
                 if (saveData.State[j] == 2) {
@@ -231,8 +230,7 @@ public class FishSpawner : SingletonMono<FishSpawner> {
                             countNow++;
                         }
                     }
-                }
-                if (saveData.State[j] == 1) {
+                } else if (saveData.State[j] == 1) {
                     FishObjectsEpic.Add(CloneFishObject(id, j));
                 }
                 if (saveData.State[j] == 2) {

@@ -51,8 +51,12 @@ public class JobTests
         var fisher = Game.Find<Fisher>();
         Assert.Equal(FishingNowState.Throw, fisher.NowState);
         Assert.Contains("[sound] Throw", game.Output);
-        game.Do("wait 1.5", "drag 2 1");
+        game.Do("wait 1.5");
+        Assert.True(Game.OnScreen(fisher.RectTransformTipsDragMove));
+        game.Do("drag 2 1");
         Assert.Equal(fisher.RightLimit, fisher.Rigidbody2DHook.position.x, 3);
+        Assert.False(Game.OnScreen(fisher.RectTransformTipsDragMove));
+        Assert.True(PlayerPrefsManager.IsFirstDragMove);
         var hooked = (List<FishObject>)Game.Field(fisher, "GetFishObjectList");
         for (int i = 0; i < 80 && hooked.Count == 0 && fisher.NowState != FishingNowState.Total; i++) game.Do(i / 8 % 2 == 0 ? "drag -1 0.12" : "drag 1 0.12");
         Assert.Equal(hooked.Count + "/3", ((Text)Game.Field(fisher, "TextReward")).text);
@@ -200,6 +204,7 @@ public class JobTests
             d.HaveFishList.AddRange(Enumerable.Range(1, 9).Select(i => "Fish" + i));
             d.HaveGoldenList.Add("Fish3");
         }).Start("wait 1", "click UIManager.GameObjectButtonAlbum", "show");
+        Assert.EndsWith("[ads] banner hidden", game.Output.Split("> show")[0].Trim());
         Assert.Contains("page 1 of 5, red dot 1, gift SpritesCanGet[1]: Fish1 colour, Fish2 colour, Fish3 colour star,", game.Output);
         game.Do("scroll PopupAlbum.ScrollRectAlbum 0.25", "show");
         Assert.Contains("page 2 of 5, red dot 2, gift SpritesCanGet[0]: Fish9 colour, Fish10 silhouette,", game.Output);
@@ -346,6 +351,16 @@ public class JobTests
         Assert.Equal(RealWorldTime.Night, Game.Find<BackgroundControl>().Now);
         Assert.Contains("period Night | music Night", game.Output);
         Assert.Equal(Color.white, ((Text)Game.Field(Game.Find<GameSystem>(), "TextMoney")).color);
+
+        // At Deep 250 the deep sea has its own music below 205, and the period's comes back above 145.
+        game.WithSave(d =>
+        {
+            d.DeepLevel = 20;
+            d.IsOpenDoubleClick = true;
+        }).Start("wait 1", "click UIManager.GameObjectTapPlay", "until GetUp", "wait 1");
+        Assert.Contains("[music] DeepSea", game.Output);
+        game.Do("until Total|TotalShowNewFish|TotalPlayFishAward", "wait 1");
+        Assert.Contains("[music] Morning", game.Output.Split("[music] DeepSea")[1]);
     }
 
     /// <summary>A pause schedules the 24 h and 48 h reminders; start and focus cancel them.</summary>
@@ -375,6 +390,8 @@ public class JobTests
         }
         game.Trip().Trip();
         Assert.Single(game.Output.Split('\n'), l => l.StartsWith("[analytics] event FirstFishing"));
+        game.Run(() => Game.Data.AddHaveFishList("Fish18"));
+        Assert.Contains("[analytics] event FirstGetTurtle", game.Output);
     }
 
     /// <summary>The camera follows the hook and darkens with depth, the scale follows the map, the line
