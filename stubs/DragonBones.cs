@@ -27,8 +27,6 @@ namespace DragonBones
 
         public bool isPlaying { get; private set; }
 
-        public string lastAnimationName => last;
-
         public AnimationState Play(string animationName = null, int playTimes = -1)
         {
             if (!string.IsNullOrEmpty(animationName)) last = animationName;

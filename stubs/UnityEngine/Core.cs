@@ -40,7 +40,6 @@ namespace UnityEngine
 
     public sealed class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 16f;
         public Color backgroundColor = Color.black;
 
@@ -77,13 +76,12 @@ namespace UnityEngine
     /// PressKey for one frame's key down. Down and up flags last one frame.</summary>
     public static class Input
     {
-        static bool held, down, up;
+        static bool held, down;
         static float mouseX;
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButton(int button) => button == 0 && held;
-        public static bool GetMouseButtonUp(int button) => button == 0 && up;
         public static float GetAxis(string axisName) => axisName == "Mouse X" && held ? mouseX : 0f;
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
 
@@ -96,7 +94,6 @@ namespace UnityEngine
         public static void Release()
         {
             held = false;
-            up = true;
         }
 
         public static void MoveMouse(float deltaX) => mouseX = deltaX;
@@ -106,7 +103,6 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             down = false;
-            up = false;
             keysDown.Clear();
         }
 
@@ -175,8 +171,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Set(key, value.ToString());
 
         public static void SetString(string key, string value) => Set(key, value);
-
-        public static bool HasKey(string key) => Values.ContainsKey(key);
 
         static void Set(string key, string value)
         {

@@ -249,9 +249,6 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
-
-        public bool IsInvoking() => false;
     }
 
     public class YieldInstruction { }

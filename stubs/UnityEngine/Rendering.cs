@@ -15,8 +15,6 @@ namespace UnityEngine
         [NonSerialized] internal bool visible;
         [NonSerialized] private Material instanceMaterial;
 
-        public bool isVisible => visible;
-
         public Material material
         {
             get
@@ -45,8 +43,6 @@ namespace UnityEngine
     public sealed class LineRenderer : Renderer
     {
         private List<Vector3> positions = new List<Vector3> { Vector3.zero, Vector3.zero };
-
-        public int positionCount => positions.Count;
 
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
 

@@ -28,8 +28,6 @@ namespace UnityEngine
 
         public Transform parent { get => parentTransform; set => SetParent(value, true); }
 
-        public Transform root => parentTransform == null ? this : parentTransform.root;
-
         public Vector3 position
         {
             get => parentTransform == null ? localPositionValue : parentTransform.TransformPoint(localPositionValue);

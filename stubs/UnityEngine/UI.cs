@@ -119,8 +119,6 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-
-        public GameObject pointerPress { get; set; }
     }
 
     public abstract class UIBehaviour : MonoBehaviour
@@ -164,7 +162,7 @@ namespace UnityEngine.EventSystems
 
         static void Send<T>(GameObject target, Action<T, PointerEventData> call) where T : class
         {
-            var data = new PointerEventData(null) { pointerPress = target };
+            var data = new PointerEventData(null);
             for (var t = target.transform; t != null; t = t.parent)
             {
                 var handlers = new List<T>();
@@ -198,16 +196,14 @@ namespace UnityEngine.UI
         public Material material;
     }
 
-    public class MaskableGraphic : Graphic { }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
 
         public void SetNativeSize() { }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = string.Empty;
     }
