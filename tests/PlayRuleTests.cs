@@ -138,6 +138,29 @@ public class PlayRuleTests
         }
     }
 
+    // The claimed pages pick the fisher's skin (1; 1+3; 1+3+4), the boat (2), the hook and its line point (3) and the cat (5).
+    [Theory]
+    [InlineData(new int[0], "", 0, 0, 0)]
+    [InlineData(new[] { 1, 2 }, "1", 1, 0, 0)]
+    [InlineData(new[] { 1, 3 }, "2", 0, 1, 0)]
+    [InlineData(new[] { 1, 3, 4, 5 }, "3", 0, 1, 1)]
+    public void ClaimedPagesDressTheFisher(int[] pages, string skin, int boat, int hook, int cat)
+    {
+        using var game = new Game().WithSave(d =>
+        {
+            foreach (int page in pages)
+            {
+                typeof(PlayerData).GetField("IsAlbumFinishAndGetPage" + page).SetValue(d, true);
+            }
+        }).Start("wait 0.1");
+        Assert.Equal(new[] { skin }, new[] { "", "1", "2", "3" }.Where(s => ((GameObject)Game.Field(Fisher, "GameObjectHolyFisher" + s)).activeSelf));
+        Assert.Equal("SpritesBoatFront[" + boat + "]", ((SpriteRenderer)Game.Field(Fisher, "SpriteRendererBoatFront")).sprite.name);
+        Assert.Equal("SpritesBoatBack[" + boat + "]", ((SpriteRenderer)Game.Field(Fisher, "SpriteRendererBoatBack")).sprite.name);
+        Assert.Equal("SpritesHook[" + hook + "]", ((SpriteRenderer)Game.Field(Fisher, "SpriteRendererHook")).sprite.name);
+        Assert.Equal(hook == 1 ? new Vector3(0f, 0.35f) : new Vector3(0.217f, 0.417f), ((Transform)Game.Field(Fisher, "TransformHookPoint")).localPosition);
+        Assert.Equal(cat, Array.FindIndex((GameObject[])Game.Field(Fisher, "GameObjectsCat"), c => c.activeSelf));
+    }
+
     // Only a complete page's gift claims (once, then the static view); claiming page 5 adds a slot.
     [Fact]
     public void AlbumGiftClaimsOnlyCompletePagesOnce()
