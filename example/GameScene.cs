@@ -168,8 +168,9 @@ public static class GameScene
         Set(ui, "GameObjectButtonIAP", shopButton.gameObject);
         Set(ui, "RectTransformButtonIAP", shopButton);
 
-        Set(Make("AdsManager", null, typeof(AdsManager)).GetComponent<AdsManager>(), "Fisher", fisher);
-        Set(UnityEngine.Object.FindObjectOfType<AdsManager>(), "RectTransformLoading", Ui("AdsLoading", canvasPopup, 10000, 0));
+        var ads = Make("AdsManager", null, typeof(AdsManager)).GetComponent<AdsManager>();
+        Set(ads, "Fisher", fisher);
+        Set(ads, "RectTransformLoading", Ui("AdsLoading", canvasPopup, 10000, 0));
         Make("IAPManager", null, typeof(IAPManager));
         Make("NotificationManager", null, typeof(NotificationManager));
         Set(Make("InputKeyControl", null, typeof(InputKeyControl)).GetComponent<InputKeyControl>(), "Fisher", fisher);

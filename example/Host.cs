@@ -119,11 +119,11 @@ public sealed class Host
                 Engine.Frame();
                 break;
             case "scroll":
-                ((Component)Target(arg(1), typeof(ScrollRect))).GetComponent<ScrollRect>().horizontalNormalizedPosition = number(2);
+                ((Component)Target(arg(1))).GetComponent<ScrollRect>().horizontalNormalizedPosition = number(2);
                 Engine.Frame();
                 break;
             case "type":
-                var field = ((Component)Target(arg(1), typeof(InputField))).GetComponent<InputField>();
+                var field = ((Component)Target(arg(1))).GetComponent<InputField>();
                 field.text = string.Join(" ", parts.Skip(2));
                 field.onEndEdit.Invoke(field.text);
                 Engine.Frame();
@@ -225,7 +225,7 @@ public sealed class Host
 
     GameObject TargetObject(string spec)
     {
-        switch (Target(spec, null))
+        switch (Target(spec))
         {
             case GameObject go:
                 return go;
@@ -238,11 +238,10 @@ public sealed class Host
 
     /// <summary>"Component.field" is that component's serialized object, "Component" its object,
     /// "Component#n" the n-th such component in the scene, and any other name an object's name.</summary>
-    public static object Target(string spec, Type fallback)
+    public static object Target(string spec)
     {
-        string typeName = spec.Split('.', '#')[0];
-        var type = FindType(typeName) ?? fallback;
-        if (FindType(typeName) == null)
+        var type = FindType(spec.Split('.', '#')[0]);
+        if (type == null)
         {
             return UnityEngine.Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.name == spec)?.gameObject;
         }
