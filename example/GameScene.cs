@@ -200,6 +200,8 @@ public static class GameScene
         Set(gift, "GameObjectButtonCheck", check.gameObject);
 
         FillPlaceholders(UnityEngine.Object.FindObjectsOfType<MonoBehaviour>());
+        // The perk icons start hidden: the gift grows only the one it grants.
+        foreach (var buff in (RectTransform[])Get(gift, "RectTransformsBuff")) buff.localScale = Vector3.zero;
     }
 
     static void BuildAlbum(PopupAlbum album)

@@ -19,6 +19,9 @@ public sealed class Host
     public const string GameSceneName = "game";
     public const string SampleSceneName = "notifications";
 
+    /// <summary>The object the last `down` pressed, which the next `up` may release.</summary>
+    GameObject pressed;
+
     Host() { }
 
     /// <summary>Starts the player on the save folder and loads the scene. The device clock is
@@ -119,11 +122,11 @@ public sealed class Host
                 Engine.Frame();
                 break;
             case "scroll":
-                ((Component)Target(arg(1))).GetComponent<ScrollRect>().horizontalNormalizedPosition = number(2);
+                TargetObject(arg(1)).GetComponent<ScrollRect>().horizontalNormalizedPosition = number(2);
                 Engine.Frame();
                 break;
             case "type":
-                var field = ((Component)Target(arg(1))).GetComponent<InputField>();
+                var field = TargetObject(arg(1)).GetComponent<InputField>();
                 field.text = string.Join(" ", parts.Skip(2));
                 field.onEndEdit.Invoke(field.text);
                 Engine.Frame();
@@ -182,15 +185,23 @@ public sealed class Host
         }
         Input.Press();
         EventSystem.Press(target);
+        pressed = target;
         Engine.Frame();
         return true;
     }
 
+    /// <summary>A release reaches only the object that the press went to.</summary>
     void Up(string spec)
     {
         var target = TargetObject(spec);
+        if (target == null || target != pressed)
+        {
+            Engine.Print("[tap] " + spec + " was not pressed");
+            return;
+        }
+        pressed = null;
         Input.Release();
-        if (target != null) EventSystem.Release(target);
+        EventSystem.Release(target);
         Engine.Frame();
     }
 

@@ -162,8 +162,8 @@ public class GameSystem : SingletonMono<GameSystem>
     }
 
     /// <summary>
-    /// Credits whole minutes since the saved CloseTime times Offline, then opens PopupOffline, whose
-    /// x2 adds the same amount once more.
+    /// Credits whole minutes since the saved CloseTime times Offline and saves now as CloseTime, so
+    /// an absence is paid once, then opens PopupOffline, whose x2 adds the same amount once more.
     /// </summary>
     private void PayOffline()
     {
@@ -179,6 +179,7 @@ public class GameSystem : SingletonMono<GameSystem>
             return;
         }
         RealMoney += earn;
+        SaveCloseTime();
         ShowMoneyNow();
         SingletonMono<PopupOffline>.Instance.ShowPopup(earn);
     }

@@ -173,24 +173,25 @@ public class JobTests
         Assert.Equal(0u, Game.Data.DeepLevel);
     }
 
-    /// <summary>After an absence the start pays whole minutes × Offline and shows PopupOffline; x2
-    /// plays an ad and adds the amount once more; a pause and resume pays the same way.</summary>
+    /// <summary>After an absence the start pays whole minutes × Offline once and shows PopupOffline;
+    /// a pause and resume pays the same way, and x2 plays an ad and adds the amount once more.</summary>
     [Fact]
     public void OfflinePay()
     {
         using var game = new Game().Start("wait 1", "quit");
-        game.Clock(2).Start("show");
+        game.Clock(2).Start("show", "click PopupOffline.GameObjectButtonCollect");
         Assert.Contains("popup PopupOffline: TextEarn \"+$240\"", game.Output);
         Assert.Equal(240, Game.Data.Money);
-        game.Do("click PopupOffline.GameObjectButtonCollectX2", "wait 3.5");
-        Assert.Equal(480, Game.Data.Money);
-        Assert.Equal("+$480", ((Text)Game.Field(Game.Find<PopupOffline>(), "TextEarn")).text);
+        Assert.False(Game.Find<PopupOffline>().IsOpen);
+        game.Start("wait 1");
+        Assert.Equal(240, Game.Data.Money);
+        Assert.False(Game.Find<PopupOffline>().IsOpen);
+
+        game.Do("pause", "clock +0.5", "resume", "click PopupOffline.GameObjectButtonCollectX2", "wait 3.5");
+        Assert.Equal(360, Game.Data.Money);
+        Assert.Equal("+$120", ((Text)Game.Field(Game.Find<PopupOffline>(), "TextEarn")).text);
         Assert.False(Game.Find<PopupOffline>().IsOpen);
         Assert.Contains("[analytics] event ClickOfflineDouble", game.Output);
-
-        game.Do("pause", "clock +0.5", "resume", "click PopupOffline.GameObjectButtonCollect");
-        Assert.Equal(540, Game.Data.Money);
-        Assert.False(Game.Find<PopupOffline>().IsOpen);
     }
 
     /// <summary>The album opens on page 1 with its dots, a swipe changes page and dot, caught fish
@@ -216,8 +217,9 @@ public class JobTests
         Assert.True(Game.Find<PopupOpenGift>().IsOpen);
         Assert.True(Game.Data.IsAlbumFinishAndGetPage1);
         Assert.True(((GameObject)Game.Field(Game.Find<Fisher>(), "GameObjectHolyFisher1")).activeSelf);
-        game.Do("wait 2.5", "click PopupOpenGift.GameObjectButtonCheck", "click PopupAlbum.GameObjectImageGetReward", "show");
-        Assert.Contains("gift SpritesItem[0], buffs shown 0", game.Output);
+        game.Do("wait 2.5", "click PopupOpenGift.GameObjectButtonCheck");
+        game.Start("wait 1", "click UIManager.GameObjectButtonAlbum", "click PopupAlbum.GameObjectImageGetReward", "show");
+        Assert.Contains("gift SpritesItem[0], buffs shown 0" + Environment.NewLine, game.Output);
     }
 
     /// <summary>At Deep 250 the first dive stops at the tutorial point with the tip shown and fish and

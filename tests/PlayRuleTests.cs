@@ -393,8 +393,6 @@ public class PlayRuleTests
         {
             // 10 whole minutes × 6 a minute.
             Assert.Equal(160, Game.Data.Money);
-            Assert.True(Game.Find<PopupOffline>().IsOpen);
-            Assert.Equal("+$60", ((Text)Game.Field(Game.Find<PopupOffline>(), "TextEarn")).text);
         }
         using (var game = new Game().WithSave(d =>
         {

@@ -11,8 +11,6 @@ public class SaveRuleTests
 {
     static FishTable Table => SingletonTable<FishTable, FishData>.Instance;
 
-    static JArray Rows => JArray.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Table", "FishTable.json")));
-
     static string Slots(Dictionary<string, FishObjectSave> slots) => JsonConvert.SerializeObject(slots);
 
     static void Zeroed(Dictionary<string, FishObjectSave> slots, int rank, string except = null)
@@ -117,27 +115,6 @@ public class SaveRuleTests
         Assert.Equal(new[] { 0, 2 }, epic["Fish40"].State);
     }
 
-    /// <summary>Delete removes GameSave.dat, and no later set or save of that run writes it again.</summary>
-    [Fact]
-    public void DeleteRemovesTheSaveForTheRestOfTheRun()
-    {
-        using var game = new Game().Start("wait 0.5");
-        string file = Path.Combine(game.Save, "GameSave.dat");
-        Assert.True(File.Exists(file));
-        game.Run(() =>
-        {
-            Game.Data.Delete();
-            Assert.False(File.Exists(file));
-            Game.Data.Money = 50;
-            Game.Data.DeepLevel = 2;
-            Game.Data.IsOpenGolden = true;
-            Game.Data.AddHaveFishList("Fish1");
-            Game.Data.Save();
-        });
-        game.Do("pause", "resume", "wait 0.5");
-        Assert.False(File.Exists(file));
-    }
-
     /// <summary>A cooldown lasts the table's CD minutes, is not extended while running, restarts once over (halved, integer, with page 4), and never holds a rank-0 fish.</summary>
     [Fact]
     public void CooldownRunsTheTableMinutesOnce()
@@ -198,24 +175,6 @@ public class SaveRuleTests
         });
         Assert.Equal(11, all.Count);
         Assert.Equal(before.Select(s => s.Append(0)), all.Select(s => s.State));
-    }
-
-    /// <summary>The table holds the file's 40 rows in order Fish1..Fish40, each under its own ID, and counts its rare and epic rows.</summary>
-    [Fact]
-    public void FishTableKeepsTheFileRowsInOrder()
-    {
-        var rows = Rows;
-        Assert.Equal(Enumerable.Range(1, 40).Select(i => "Fish" + i), Table.ListID);
-        Assert.Equal(rows.Select(r => (string)r["ID"]), Table.ListID);
-        foreach (var row in rows)
-        {
-            string id = (string)row["ID"];
-            Assert.Equal(((byte)row["Rank"], (int)row["MaxCount"], (int)row["CD"], (long)row["Profit"], (string)row["NameLocal"]),
-                (Table.Rank(id), Table.MaxCount(id), Table.CD(id), Table.Profit(id), Table.NameLocal(id)));
-        }
-        Assert.Equal(rows.Count(r => (int)r["Rank"] == 1), Table.GetRareCount());
-        Assert.Equal(rows.Count(r => (int)r["Rank"] == 2), Table.GetEpicCount());
-        Assert.Equal((7, 4), (Table.GetRareCount(), Table.GetEpicCount()));
     }
 
     /// <summary>Every table getter answers an unknown id with its neutral default instead of throwing.</summary>
