@@ -117,6 +117,9 @@ public sealed class Host
                     if (i == 0) Engine.Frame();
                 }
                 break;
+            case "skipad":
+                Heyzap.HZIncentivizedAd.SkipNext();
+                break;
             case "key":
                 Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg(1)));
                 Engine.Frame();

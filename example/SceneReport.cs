@@ -32,6 +32,7 @@ public static class SceneReport
         report.AppendLine("== " + F(Time.time) + " s: money " + Label(Get(game, "TextMoney")) + " (saved " + game.NowMomneyText() + ")"
             + " | state " + fisher.NowState + " | period " + Find<BackgroundControl>().Now
             + " | music " + (music.clip == null ? "none" : music.clip.name) + (music.mute ? " (muted)" : string.Empty)
+            + (music.volume < 1f ? " at volume " + F(music.volume) : string.Empty)
             + " | sounds " + (((AudioSource)Get(Find<MusicManager>(), "Sound")).mute ? "muted" : "on"));
         report.AppendLine("   depth " + Label(Get(fisher, "TextDeep")) + " | catch " + Label(Get(fisher, "TextReward"))
             + " | drag tip " + (OnScreen(fisher.RectTransformTipsDragMove) ? "shown" : "hidden")

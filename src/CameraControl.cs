@@ -30,9 +30,9 @@ public class CameraControl : UpdateMono
     public override void LateUpdateDo()
     {
         if (Fisher.NowState != FishingNowState.Idle
-            || Fisher.NowState != FishingNowState.Total
-            || Fisher.NowState != FishingNowState.TotalPlayFishAward
-            || Fisher.NowState != FishingNowState.TotalShowNewFish)
+            && Fisher.NowState != FishingNowState.Total
+            && Fisher.NowState != FishingNowState.TotalPlayFishAward
+            && Fisher.NowState != FishingNowState.TotalShowNewFish)
         {
             // Keeps the camera 3 units above the hook and at z = -10, so it stays in front of the
             // 2D scene while following the dive.

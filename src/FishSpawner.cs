@@ -127,11 +127,10 @@ public class FishSpawner : SingletonMono<FishSpawner> {
     }
     //複製增加的一般魚
     public void CloneAddOneCommon() {
-        // Adds one more common fish per common id; index i here is the position in the filtered
-        // list, not a per-id count.
+        // Adds one more common fish per common id, in the slot after its MaxCount ones.
         List<string> commonFish = SingletonTable<FishTable, FishData>.Instance.ListID.FindAll(id => SingletonTable<FishTable, FishData>.Instance.Rank(id) == 0);
         for (int i = 0; i < commonFish.Count; i++) {
-            FishObjectsCommon.Add(CloneFishObject(commonFish[i], i));
+            FishObjectsCommon.Add(CloneFishObject(commonFish[i], SingletonTable<FishTable, FishData>.Instance.MaxCount(commonFish[i])));
         }
     }
 

@@ -412,7 +412,7 @@ public class Fisher : UpdateMono
             yield return new WaitForSeconds(1.1f);
         }
         GetFishStateList.Clear();
-        SingletonMono<GameEventManager>.Instance.OpenGoldenEvent();
+        SingletonMono<GameEventManager>.Instance.OpenGoldenEvent(out _);
         
         if (Singleton<PlayerDataSystem>.Instance.GetHaveFishList().Contains("Fish18"))
         {

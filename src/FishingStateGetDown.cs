@@ -11,6 +11,9 @@ public class FishingStateGetDown : IFishingState
     private bool IsCheckingDoubleClick = false;
     private float DoubleClickTimer = 0;
     private float DoubleClcikCheckTime = 0.3f;
+    // A frame can run several fixed steps that all see its tap, so the second tap must come in a
+    // later frame.
+    private int FirstClickFrame;
 
     private float DownSpeed = 30;
 
@@ -123,13 +126,14 @@ public class FishingStateGetDown : IFishingState
             if (Input.GetMouseButtonDown(0))
             {
                 IsCheckingDoubleClick = true;
+                FirstClickFrame = Time.frameCount;
             }
         }
         else if (IsCheckingDoubleClick == true)
         {
             DoubleClickTimer += Time.deltaTime;
             // The second tap must come within 0.3 s of the first.
-            if (Input.GetMouseButtonDown(0) && DoubleClickTimer <= DoubleClcikCheckTime)
+            if (Input.GetMouseButtonDown(0) && Time.frameCount != FirstClickFrame && DoubleClickTimer <= DoubleClcikCheckTime)
             {
                 FishingStateContext.SetState(new FishingStateGetDownSpeedDown(FishingStateContext, Fisher));
             }

@@ -8,6 +8,9 @@ public class FishingStateReadyDoubleClick : IFishingState
     private bool IsCheckingDoubleClick = false;
     private float DoubleClickTimer = 0;
     private float DoubleClcikCheckTime = 0.3f;
+    // A frame can run several fixed steps that all see its tap, so the second tap must come in a
+    // later frame.
+    private int FirstClickFrame;
 
     public FishingStateReadyDoubleClick(FishingStateContext fishingStateContext, Fisher fisher) : base(fishingStateContext, fisher)
     {
@@ -28,12 +31,13 @@ public class FishingStateReadyDoubleClick : IFishingState
             if (Input.GetMouseButtonDown(0))
             {
                 IsCheckingDoubleClick = true;
+                FirstClickFrame = Time.frameCount;
             }
         }
         else if (IsCheckingDoubleClick == true)
         {
             DoubleClickTimer += Time.deltaTime;
-            if (Input.GetMouseButtonDown(0) && DoubleClickTimer <= DoubleClcikCheckTime)
+            if (Input.GetMouseButtonDown(0) && Time.frameCount != FirstClickFrame && DoubleClickTimer <= DoubleClcikCheckTime)
             {
                 // Unlocks double tap from now on, so CheckToReadyDoubleClick never stops the dive
                 // again.

@@ -61,8 +61,10 @@ public class GameEventManager : SingletonMono<GameEventManager>
         }
     }
 
-    public void OpenGoldenEvent()
+    public void OpenGoldenEvent(out bool isDo)
     {
+        isDo = false;
+
         bool haveFish18 = Singleton<PlayerDataSystem>.Instance.GetHaveFishList().Contains("Fish18");
         if (!haveFish18)
             return;
@@ -71,6 +73,8 @@ public class GameEventManager : SingletonMono<GameEventManager>
         {
             Singleton<PlayerDataSystem>.Instance.IsOpenGolden = true;
             SingletonMono<PopupRate>.Instance.ShowPopup();
+
+            isDo = true;
         }
     }
 

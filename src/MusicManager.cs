@@ -123,8 +123,8 @@ public class MusicManager : SingletonMono<MusicManager>
                     if (!BGM.mute)
                     {
                         BGM.Play();
-                        BGM.DOFade(1, fadeTotalTime / 2f);
                     }
+                    BGM.DOFade(1, fadeTotalTime / 2f);
                 }
             });
         }

@@ -220,7 +220,11 @@ public class PlayerDataSystem : Singleton<PlayerDataSystem>
 
         try
         {
-            File.WriteAllBytes(FilePath, bytes);
+            // Written beside the save and then swapped in, so a failed write leaves the last save
+            // whole.
+            File.WriteAllBytes(FilePath + ".tmp", bytes);
+            if (File.Exists(FilePath) == true) File.Replace(FilePath + ".tmp", FilePath, null);
+            else File.Move(FilePath + ".tmp", FilePath);
         }
         catch (Exception e)
         {
@@ -228,8 +232,8 @@ public class PlayerDataSystem : Singleton<PlayerDataSystem>
         }
     }
     /// <summary>
-    /// A missing file starts a new game. Any other failure, such as corrupt JSON, is only logged,
-    /// which leaves PlayerData as it was, possibly null.
+    /// A missing file starts a new game, and so does a file that holds no save, such as corrupt
+    /// or truncated JSON; the failure is logged.
     /// </summary>
     public void Load()
     {
@@ -261,6 +265,7 @@ public class PlayerDataSystem : Singleton<PlayerDataSystem>
         {
             Debug.Log(e);
         }
+        if (this.PlayerData == null) this.NewData();
     }
     /// <summary>
     /// A fresh PlayerData gets its slot dictionaries filled here and is not written to disk until

@@ -295,9 +295,8 @@ public class PopupAlbum : SingletonMono<PopupAlbum>
 
     private bool ThisPageAllGet(int page)
     {
-        // GetRange needs a full 8 IDs. For a partial last page (for example page 4 with 37 fish,
-        // asking for 32 + 8 = 40 > 37) it throws instead of checking the fish that exist.
-        var list = SingletonTable<FishTable, FishData>.Instance.ListID.GetRange(page * 8, 8);
+        // A partial last page (for example page 4 with 37 fish) checks only the 5 fish that exist.
+        var list = SingletonTable<FishTable, FishData>.Instance.ListID.GetRange(page * 8, Mathf.Min(8, SingletonTable<FishTable, FishData>.Instance.ListID.Count - page * 8));
         for (int i = 0; i < list.Count; i++)
         {
             // GetHaveFishList is fetched again for each fish, so this costs up to 8 lookups per

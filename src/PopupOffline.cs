@@ -114,9 +114,9 @@ public class PopupOffline : SingletonMono<PopupOffline>
         return delegate (string adState, string adTag)
         {
             Debug.Log("AdDisplayListener " + adState + " " + adTag);
-            // Only the "audio_finished" state triggers the double. Other states are logged and
-            // change nothing.
-            if (adState.Equals("audio_finished"))
+            // Only the "incentivized_result_complete" state, a video watched to its end, triggers
+            // the double. Other states are logged and change nothing.
+            if (adState.Equals("incentivized_result_complete"))
             {
                 // The buttons are hidden before the coroutine starts, so no second click can start
                 // another doubling.

@@ -95,15 +95,18 @@ public class PopupRate : SingletonMono<PopupRate>
 
     /// <summary>
     /// Regaining focus while open is taken as a return from the store, or from any other app; it
-    /// reports false and closes the popup.
+    /// reports false unless the player rated, and closes the popup.
     /// </summary>
     private void OnApplicationFocus(bool focus)
     {
         if (focus && IsOpen)
         {
-            isRate = false;
+            if (!isRate)
+            {
+                AnalyticsManager.Rate(isRate);
+            }
 
-            AnalyticsManager.Rate(isRate);
+            isRate = false;
 
             HidePopup();
         }

@@ -277,6 +277,7 @@ public class PopupShare : SingletonMono<PopupShare> {
             if (Timer >= 5f)
                 break;
             yield return null;
+            Timer += Time.deltaTime;
         }
         Timer = 0f;
         if (File.Exists(Application.persistentDataPath + "/ScreenShot.png"))

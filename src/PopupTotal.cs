@@ -142,13 +142,13 @@ public class PopupTotal : SingletonMono<PopupTotal> {
         }
     }
     /// <summary>
-    /// Reward is given only on the "audio_finished" state. Other states such as skips or failures
-    /// leave the popup open with no payout.
+    /// Reward is given only on the "incentivized_result_complete" state, a video watched to its end.
+    /// Other states such as skips or failures leave the popup open with no payout.
     /// </summary>
     private HZIncentivizedAd.AdDisplayListener DoubleTotalAdDisplayListener() {
         return (string adState, string adTag) => {
             Debug.Log("AdDisplayListener " + adState + " " + adTag);
-            if (adState.Equals("audio_finished")) {
+            if (adState.Equals("incentivized_result_complete")) {
                 SingletonMono<MusicManager>.Instance.PlaySound(SoundName.AdsFinish);
                 SingletonMono<GameSystem>.Instance.RealMoney += this.Earn;
                 this.X2HidePopup();
@@ -169,7 +169,7 @@ public class PopupTotal : SingletonMono<PopupTotal> {
     private HZIncentivizedAd.AdDisplayListener TripleTotalAdDisplayListener() {
         return (string adState, string adTag) => {
             Debug.Log("AdDisplayListener " + adState + " " + adTag);
-            if (adState.Equals("audio_finished")) {
+            if (adState.Equals("incentivized_result_complete")) {
                 SingletonMono<MusicManager>.Instance.PlaySound(SoundName.AdsFinish);
                 SingletonMono<GameSystem>.Instance.RealMoney += this.Earn;
                 SingletonMono<GameSystem>.Instance.RealMoney += this.Earn;
@@ -220,15 +220,15 @@ public class PopupTotal : SingletonMono<PopupTotal> {
     }
 
     /// <summary>
-    /// Opens at most one follow-up event, in priority order. A time-system event or a time skip
-    /// stops the later checks. haveEvent is never set, so the golden event never stops the chain.
+    /// Opens at most one follow-up event, in priority order. The golden event, a time-system event
+    /// or a time skip stops the later checks.
     /// </summary>
     private void CheckGameEvent() {
         bool haveEvent = false;
         bool openTimeSystemEvent;
         bool timeSkipEvent;
 
-        SingletonMono<GameEventManager>.Instance.OpenGoldenEvent();
+        SingletonMono<GameEventManager>.Instance.OpenGoldenEvent(out haveEvent);
         if (haveEvent) {
             return;
         }

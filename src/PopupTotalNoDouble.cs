@@ -127,7 +127,7 @@ public class PopupTotalNoDouble : SingletonMono<PopupTotalNoDouble> {
         bool openTimeSystemEvent;
         bool timeSkipEvent;
 
-        SingletonMono<GameEventManager>.Instance.OpenGoldenEvent();
+        SingletonMono<GameEventManager>.Instance.OpenGoldenEvent(out haveEvent);
         if (haveEvent) {
             return;
         }

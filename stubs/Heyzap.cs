@@ -1,6 +1,7 @@
 // Stand-in for the Heyzap ads SDK, plain: after Fetch a rewarded video is ready (and stays ready);
 // Show, as an ad does on a phone, sends the app to the background and back, then tells the display
-// listener "audio_finished". Banner calls are printed.
+// listener "audio_finished" and the result: complete, or incomplete when SkipNext closed it early.
+// Banner calls are printed.
 using UnityEngine;
 
 namespace Heyzap
@@ -16,12 +17,13 @@ namespace Heyzap
     {
         public delegate void AdDisplayListener(string state, string tag);
 
-        static bool fetched;
+        static bool fetched, skip;
         static AdDisplayListener listener;
 
         internal static void Reset()
         {
             fetched = false;
+            skip = false;
             listener = null;
         }
 
@@ -33,15 +35,20 @@ namespace Heyzap
 
         public static bool IsAvailable() => fetched;
 
+        /// <summary>The next video shown is closed before its end.</summary>
+        public static void SkipNext() => skip = true;
+
         public static void SetDisplayListener(AdDisplayListener adDisplayListener) => listener = adDisplayListener;
 
         public static void Show()
         {
             if (!fetched) return;
-            Engine.Print("[ads] rewarded video shown");
+            Engine.Print("[ads] rewarded video shown" + (skip ? ", closed before its end" : string.Empty));
             Engine.Pause(true);
             Engine.Pause(false);
             listener?.Invoke("audio_finished", string.Empty);
+            listener?.Invoke(skip ? "incentivized_result_incomplete" : "incentivized_result_complete", string.Empty);
+            skip = false;
         }
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -104,7 +105,7 @@ public class JobTests
     }
 
     /// <summary>With Fish18 owned the trip ends in PopupTotal, whose x2 adds Earn once through an ad
-    /// and whose x3 adds it twice; without it PopupTotalNoDouble closes itself.</summary>
+    /// watched to its end and whose x3 adds it twice; without it PopupTotalNoDouble closes itself.</summary>
     [Fact]
     public void Totals()
     {
@@ -118,6 +119,9 @@ public class JobTests
             Assert.True(total.IsOpen);
             long earn = (long)Game.Field(total, "Earn");
             long money = Game.Data.Money;
+            game.Do("skipad", "click PopupTotal.GameObjectButtonCollectX2", "wait 2");
+            Assert.Equal(money, Game.Data.Money);
+            Assert.True(total.IsOpen);
             game.Do("click PopupTotal.GameObjectButtonCollectX2", "until Idle");
             Assert.Equal(money + earn, Game.Data.Money);
             Assert.Contains("[analytics] event ClickFishingDouble", game.Output);
@@ -127,6 +131,8 @@ public class JobTests
             var triple = (GameObject)Game.Field(total, "GameObjectButtonCollectX3");
             for (int i = 0; i < 200 && !triple.activeSelf; i++) game.Run(() => total.ShowPopup(100));
             money = Game.Data.Money;
+            game.Do("skipad", "click PopupTotal.GameObjectButtonCollectX3");
+            Assert.Equal(money, Game.Data.Money);
             game.Do("click PopupTotal.GameObjectButtonCollectX3", "until Idle");
             Assert.Equal(money + 200, Game.Data.Money);
         }
@@ -174,7 +180,8 @@ public class JobTests
     }
 
     /// <summary>After an absence the start pays whole minutes × Offline once and shows PopupOffline;
-    /// a pause and resume pays the same way, and x2 plays an ad and adds the amount once more.</summary>
+    /// a pause and resume pays the same way, and x2 plays an ad and, once it is watched to its end, adds
+    /// the amount once more.</summary>
     [Fact]
     public void OfflinePay()
     {
@@ -187,7 +194,10 @@ public class JobTests
         Assert.Equal(240, Game.Data.Money);
         Assert.False(Game.Find<PopupOffline>().IsOpen);
 
-        game.Do("pause", "clock +0.5", "resume", "click PopupOffline.GameObjectButtonCollectX2", "wait 3.5");
+        game.Do("pause", "clock +0.5", "resume", "skipad", "click PopupOffline.GameObjectButtonCollectX2", "wait 3.5");
+        Assert.Equal(300, Game.Data.Money);
+        Assert.True(Game.Find<PopupOffline>().IsOpen);
+        game.Do("click PopupOffline.GameObjectButtonCollectX2", "wait 3.5");
         Assert.Equal(360, Game.Data.Money);
         Assert.Equal("+$120", ((Text)Game.Field(Game.Find<PopupOffline>(), "TextEarn")).text);
         Assert.False(Game.Find<PopupOffline>().IsOpen);
@@ -223,11 +233,30 @@ public class JobTests
     }
 
     /// <summary>At Deep 250 the first dive stops at the tutorial point with the tip shown and fish and
-    /// bubbles paused, until a double tap unlocks double tap; later a double tap ends a dive early.</summary>
+    /// bubbles paused, until a double tap unlocks double tap; later a double tap ends a dive early. One
+    /// tap in a slow frame, whose fixed steps all see it, is no double tap.</summary>
     [Fact]
     public void DoubleTap()
     {
         using var game = new Game().WithSave(d => d.DeepLevel = 20).Start("wait 1", "click UIManager.GameObjectTapPlay", "until ReadyDoubleClick", "wait 1");
+        var fisher = Game.Find<Fisher>();
+        IEnumerator SecondFixedStep()
+        {
+            yield return null;
+            fisher.FixedUpdateDo();
+        }
+        void TapInASlowFrame()
+        {
+            game.Run(() =>
+            {
+                Input.Press();
+                fisher.StartCoroutine(SecondFixedStep());
+            }).Do("wait 0.02");
+            Input.Release();
+        }
+        TapInASlowFrame();
+        game.Do("wait 0.5");
+        Assert.False(Game.Data.IsOpenDoubleClick);
         Assert.Equal(179f, Game.Find<GameSystem>().TransformFishMap.position.y);
         Assert.True(Game.OnScreen(TipsDoubleClick.Instance));
         Assert.All(Game.FindAll<FishObject>(), f => Assert.Equal(FishObjectState.Pause, f.NowState));
@@ -237,12 +266,15 @@ public class JobTests
         Assert.Equal(y, bubble.position.y);
         game.Do("doubletap");
         Assert.True(Game.Data.IsOpenDoubleClick);
-        Assert.Equal(FishingNowState.GetDownSpeedDown, Game.Find<Fisher>().NowState);
+        Assert.Equal(FishingNowState.GetDownSpeedDown, fisher.NowState);
         Assert.False(Game.OnScreen(TipsDoubleClick.Instance));
 
         game.Settle().Do("click PopupRate.GameObjectButtonX", "click PopupTotal.GameObjectButtonCollect", "until Idle",
-            "click PopupTipsTime.GameObjectButtonGetIt", "click UIManager.GameObjectTapPlay", "wait 4", "doubletap");
-        Assert.Equal(FishingNowState.GetDownSpeedDown, Game.Find<Fisher>().NowState);
+            "click PopupTipsTime.GameObjectButtonGetIt", "click UIManager.GameObjectTapPlay", "wait 4");
+        TapInASlowFrame();
+        Assert.Equal(FishingNowState.GetDown, fisher.NowState);
+        game.Do("wait 0.5", "doubletap");
+        Assert.Equal(FishingNowState.GetDownSpeedDown, fisher.NowState);
         Assert.InRange(Game.Find<GameSystem>().TransformFishMap.position.y, 25f, 100f);
     }
 
@@ -339,7 +371,8 @@ public class JobTests
     }
 
     /// <summary>With the time system open the period follows the device hour (background, colours,
-    /// music), and a resume re-checks it through the time-skip overlay.</summary>
+    /// music), and a resume re-checks it through the time-skip overlay; music muted meanwhile comes
+    /// back at full volume.</summary>
     [Fact]
     public void TimeOfDay()
     {
@@ -347,12 +380,15 @@ public class JobTests
         Assert.Equal(RealWorldTime.Evening, Game.Find<BackgroundControl>().Now);
         Assert.Contains("period Evening | music Evening", game.Output);
         Assert.Contains("sky SpriteSkyEvening", game.Output);
+        game.Do("click UIManager.GameObjectButtonSetting", "click PopupSetting.GameObjectImageMusic", "click PopupSetting.GameObjectButtonX");
         game.Hour(21).Do("pause", "resume", "wait 0.5", "show");
         Assert.Contains("time-skip overlay on screen", game.Output);
         game.Do("wait 1", "show");
         Assert.Equal(RealWorldTime.Night, Game.Find<BackgroundControl>().Now);
         Assert.Contains("period Night | music Night", game.Output);
         Assert.Equal(Color.white, ((Text)Game.Field(Game.Find<GameSystem>(), "TextMoney")).color);
+        game.Do("click PopupOffline.GameObjectButtonCollect", "click UIManager.GameObjectButtonSetting", "click PopupSetting.GameObjectImageMusic", "show");
+        Assert.Contains("music Night | sounds on", game.Output);
 
         // At Deep 250 the deep sea has its own music below 205, and the period's comes back above 145.
         game.WithSave(d =>
@@ -455,7 +491,8 @@ public class JobTests
         Assert.True(thrown == null);
     }
 
-    /// <summary>Every money or level change rewrites the save; a deleted save is not written again.</summary>
+    /// <summary>Every money or level change rewrites the save; a deleted save is not written again; a
+    /// save cut short starts a new game.</summary>
     [Fact]
     public void Save()
     {
@@ -469,6 +506,11 @@ public class JobTests
             Game.Find<GameSystem>().RealMoney += 5;
         });
         Assert.False(File.Exists(Path.Combine(game.Save, "GameSave.dat")));
+
+        File.WriteAllText(Path.Combine(game.Save, "GameSave.dat"), "{\"Money\":85,\"DeepLevel\":1");
+        game.Start("wait 1", "show");
+        Assert.Contains("[log] New Game", game.Output);
+        Assert.Contains("money \"$0\"", game.Output);
     }
 
     /// <summary>SeaColor, not in the game scene, tints its camera by the camera's depth.</summary>

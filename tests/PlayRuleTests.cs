@@ -245,13 +245,13 @@ public class PlayRuleTests
         Assert.Equal(new[] { false, false, false, true, false, true }, rateShown);
 
         Game.Data.GetHaveFishList().Remove("Fish18");
-        game.Run(events.OpenGoldenEvent);
+        game.Run(() => events.OpenGoldenEvent(out _));
         Assert.False(Game.Data.IsOpenGolden || rate.IsOpen);
         Game.Data.AddHaveFishList("Fish18");
-        game.Run(events.OpenGoldenEvent);
+        game.Run(() => events.OpenGoldenEvent(out _));
         Assert.True(Game.Data.IsOpenGolden && rate.IsOpen);
         CloseAll();
-        game.Run(events.OpenGoldenEvent);
+        game.Run(() => events.OpenGoldenEvent(out _));
         Assert.False(rate.IsOpen);
 
         Game.Data.AddHaveFishList("Fish3");
@@ -266,7 +266,7 @@ public class PlayRuleTests
         Assert.True(Game.Data.IsOpenGoldenFish3);
     }
 
-    // Closing a total runs golden unlock, then the time tip (ending the chain), else the every-50 m popup.
+    // Closing a total opens one event: the golden unlock, else the time tip, else the every-50 m popup.
     [Theory]
     [InlineData(typeof(PopupTotal))]
     [InlineData(typeof(PopupTotalNoDouble))]
@@ -288,13 +288,14 @@ public class PlayRuleTests
 
         ShowAndClose();
         Assert.True(Game.Data.IsOpenGolden && rate.IsOpen);
+        Assert.False(Game.Data.IsOpenTimeSystem || tips.IsOpen);
+        game.Run(rate.EscapeDo);
+
+        ShowAndClose();
         Assert.True(Game.Data.IsOpenTimeSystem && tips.IsOpen);
+        Assert.False(rate.IsOpen);
         Assert.Equal(0u, Game.Data.EveryDeep50);
-        game.Run(() =>
-        {
-            rate.EscapeDo();
-            tips.EscapeDo();
-        });
+        game.Run(tips.EscapeDo);
 
         ShowAndClose();
         Assert.False(tips.IsOpen);
