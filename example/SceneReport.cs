@@ -29,7 +29,7 @@ public static class SceneReport
         var ui = Find<UIManager>();
         var music = (AudioSource)Get(Find<MusicManager>(), "BGM");
         var report = new StringBuilder();
-        report.AppendLine("== " + F(Time.time) + " s: money " + Label(Get(game, "TextMoney")) + " (saved " + game.NowMomneyText() + ")"
+        report.AppendLine("== " + F(Time.time) + " s: money " + Label(Get(game, "TextMoney")) + " (saved " + game.NowMoneyText() + ")"
             + " | state " + fisher.NowState + " | period " + Find<BackgroundControl>().Now
             + " | music " + (music.clip == null ? "none" : music.clip.name) + (music.mute ? " (muted)" : string.Empty)
             + (music.volume < 1f ? " at volume " + F(music.volume) : string.Empty)

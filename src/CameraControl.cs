@@ -43,19 +43,19 @@ public class CameraControl : UpdateMono
             TransformCamera.position = -10f * Vector3.forward;
         }
 
-        float yy = TransformFishMap.position.y;
+        float mapY = TransformFishMap.position.y;
         // The color darkens as the fish map moves up. With FixY = 1 (a 0.02 s first frame times
-        // 50) and yy = 100, r = 90/255 and g = 125/255. FixY is sampled once in Start, so it
+        // 50) and mapY = 100, r = 90/255 and g = 125/255. FixY is sampled once in Start, so it
         // depends on the length of the first frame.
-        float r = (190f - yy * FixY) / 255f;
-        float g = (225f - yy * FixY) / 255f;
+        float r = (190f - mapY * FixY) / 255f;
+        float g = (225f - mapY * FixY) / 255f;
         float b = CameraMain.backgroundColor.b;
 
         // Blue only updates while red or green is still positive. Once both reach zero, blue keeps
         // its last value.
         if (r > 0f || g > 0f)
         {
-            b = (255f - yy * FixY) / 255f;
+            b = (255f - mapY * FixY) / 255f;
         }
         CameraMain.backgroundColor = ColorCheck(new Color(r, g, b));
     }

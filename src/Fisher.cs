@@ -706,9 +706,9 @@ public class Fisher : UpdateMono
 
         // One index picks both the front and back boat sprites so they match; each array needs at
         // least two entries.
-        int spritesBoatFrontNum = Singleton<PlayerDataSystem>.Instance.IsAlbumFinishAndGetPage2 ? 1 : 0;
-        SpriteRendererBoatFront.sprite = SpritesBoatFront[spritesBoatFrontNum];
-        SpriteRendererBoatBack.sprite = SpritesBoatBack[spritesBoatFrontNum];
+        int spritesBoatNum = Singleton<PlayerDataSystem>.Instance.IsAlbumFinishAndGetPage2 ? 1 : 0;
+        SpriteRendererBoatFront.sprite = SpritesBoatFront[spritesBoatNum];
+        SpriteRendererBoatBack.sprite = SpritesBoatBack[spritesBoatNum];
 
         int spriteHookNum = Singleton<PlayerDataSystem>.Instance.IsAlbumFinishAndGetPage3 ? 1 : 0;
         SpriteRendererHook.sprite = SpritesHook[spriteHookNum];

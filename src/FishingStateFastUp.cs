@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class FishingStateFastUp : IFishingState
 {
-    private float HookNowX;
+    private float HookStartX;
     private float MoveXSpeed;
 
     private float UpSpeed = 60;
@@ -15,11 +15,11 @@ public class FishingStateFastUp : IFishingState
     {
         Fisher.NowState = FishingNowState.FastUp;
         Fisher.AnimationWait();
-        HookNowX = Fisher.Rigidbody2DHook.position.x;
+        HookStartX = Fisher.Rigidbody2DHook.position.x;
         float halfLength = (Fisher.RightLimit - Fisher.LeftLimit) / 2f;
         // Speeds the sideways return so it ends about when the climb does. Example: map y 100,
         // hook x at half the half-width gives 14 × 0.25 × 0.5 = 1.75; capped at 14.
-        MoveXSpeed = 14 * (25f / Mathf.Abs(Fisher.TransformFishMap.position.y)) * (Mathf.Abs(HookNowX) / halfLength);
+        MoveXSpeed = 14 * (25f / Mathf.Abs(Fisher.TransformFishMap.position.y)) * (Mathf.Abs(HookStartX) / halfLength);
         if (MoveXSpeed >= 14)
         {
             MoveXSpeed = 14;
@@ -95,7 +95,7 @@ public class FishingStateFastUp : IFishingState
     {
         // The side is fixed at entry; once past 0 the hook is pinned to x = 0, so it can't
         // overshoot.
-        if (HookNowX > 0)
+        if (HookStartX > 0)
         {
             if (Fisher.Rigidbody2DHook.position.x > 0)
             {

@@ -10,7 +10,7 @@ public class FishingStateGetDown : IFishingState
 
     private bool IsCheckingDoubleClick = false;
     private float DoubleClickTimer = 0;
-    private float DoubleClcikCheckTime = 0.3f;
+    private float DoubleClickCheckTime = 0.3f;
     // A frame can run several fixed steps that all see its tap, so the second tap must come in a
     // later frame.
     private int FirstClickFrame;
@@ -133,11 +133,11 @@ public class FishingStateGetDown : IFishingState
         {
             DoubleClickTimer += Time.deltaTime;
             // The second tap must come within 0.3 s of the first.
-            if (Input.GetMouseButtonDown(0) && Time.frameCount != FirstClickFrame && DoubleClickTimer <= DoubleClcikCheckTime)
+            if (Input.GetMouseButtonDown(0) && Time.frameCount != FirstClickFrame && DoubleClickTimer <= DoubleClickCheckTime)
             {
                 FishingStateContext.SetState(new FishingStateGetDownSpeedDown(FishingStateContext, Fisher));
             }
-            else if (DoubleClickTimer > DoubleClcikCheckTime)
+            else if (DoubleClickTimer > DoubleClickCheckTime)
             {
                 DoubleClickTimer = 0;
                 IsCheckingDoubleClick = false;

@@ -7,7 +7,7 @@ public class FishingStateReadyDoubleClick : IFishingState
 {
     private bool IsCheckingDoubleClick = false;
     private float DoubleClickTimer = 0;
-    private float DoubleClcikCheckTime = 0.3f;
+    private float DoubleClickCheckTime = 0.3f;
     // A frame can run several fixed steps that all see its tap, so the second tap must come in a
     // later frame.
     private int FirstClickFrame;
@@ -37,7 +37,7 @@ public class FishingStateReadyDoubleClick : IFishingState
         else if (IsCheckingDoubleClick == true)
         {
             DoubleClickTimer += Time.deltaTime;
-            if (Input.GetMouseButtonDown(0) && Time.frameCount != FirstClickFrame && DoubleClickTimer <= DoubleClcikCheckTime)
+            if (Input.GetMouseButtonDown(0) && Time.frameCount != FirstClickFrame && DoubleClickTimer <= DoubleClickCheckTime)
             {
                 // Unlocks double tap from now on, so CheckToReadyDoubleClick never stops the dive
                 // again.
@@ -48,7 +48,7 @@ public class FishingStateReadyDoubleClick : IFishingState
             }
 
             // This also runs in the same frame as a successful tap; it only resets the timer.
-            if (DoubleClickTimer > DoubleClcikCheckTime)
+            if (DoubleClickTimer > DoubleClickCheckTime)
             {
                 DoubleClickTimer = 0;
                 IsCheckingDoubleClick = false;

@@ -35,12 +35,12 @@ public class GameEventManager : SingletonMono<GameEventManager>
 
     public void Every50Deep()
     {
-        bool isFocusOpen = SingletonMono<GameSystem>.Instance.Deep >= 200;
+        bool isDeep200 = SingletonMono<GameSystem>.Instance.Deep >= 200;
         bool isEvery50 = SingletonMono<GameSystem>.Instance.Deep % 50 == 0;
-        bool isDifferenceTwoStep = SingletonMono<GameSystem>.Instance.Deep - 4 != Singleton<PlayerDataSystem>.Instance.EveryDeep50;
-        bool isIgnoreStep = Singleton<PlayerDataSystem>.Instance.GetHaveFishList().Contains("Fish18");
+        bool isNotShownAtThisDeep = SingletonMono<GameSystem>.Instance.Deep - 4 != Singleton<PlayerDataSystem>.Instance.EveryDeep50;
+        bool haveFish18 = Singleton<PlayerDataSystem>.Instance.GetHaveFishList().Contains("Fish18");
 
-        if (!isFocusOpen || !isEvery50 || !isDifferenceTwoStep || !isIgnoreStep)
+        if (!isDeep200 || !isEvery50 || !isNotShownAtThisDeep || !haveFish18)
             return;
 
         SingletonMono<PopupRate>.Instance.ShowPopup();

@@ -130,7 +130,7 @@ public class GameSystem : SingletonMono<GameSystem>
         return "$" + money.ToString("N0", CultureInfo.InvariantCulture);
     }
 
-    public string NowMomneyText()
+    public string NowMoneyText()
     {
         return DigitMoney(RealMoney);
     }

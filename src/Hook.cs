@@ -32,9 +32,9 @@ public class Hook : MonoBehaviour
         // Nothing more is added once the hook is full.
         if (fishObject != null && Fisher.IsFullFish() == false)
         {
-            int indexInFishErea;
-            Fisher.AddFishList(fishObject, out indexInFishErea);
-            HookUpDo(fishObject, indexInFishErea);
+            int indexInFishList;
+            Fisher.AddFishList(fishObject, out indexInFishList);
+            HookUpDo(fishObject, indexInFishList);
         }
     }
 

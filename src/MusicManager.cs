@@ -47,10 +47,10 @@ public class MusicManager : SingletonMono<MusicManager>
         if (findindex == -1)
             return;
 
-        AudioClip audp = ListBGM[findindex].AudioClip;
-        if (audp != null && BGM.clip != audp)
+        AudioClip audioClip = ListBGM[findindex].AudioClip;
+        if (audioClip != null && BGM.clip != audioClip)
         {
-            BGM.clip = audp;
+            BGM.clip = audioClip;
 
             if(!BGM.mute)
             BGM.Play();
@@ -64,10 +64,10 @@ public class MusicManager : SingletonMono<MusicManager>
         if (findindex == -1)
             return;
 
-        AudioClip audp = ListSound[findindex].AudioClip;
-        if (audp != null)
+        AudioClip audioClip = ListSound[findindex].AudioClip;
+        if (audioClip != null)
         {
-            Sound.PlayOneShot(audp);
+            Sound.PlayOneShot(audioClip);
         }
     }
 

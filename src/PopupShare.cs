@@ -260,7 +260,7 @@ public class PopupShare : SingletonMono<PopupShare> {
         WaitForSeconds waitForSeconds = new WaitForSeconds(Time.deltaTime);
         // The particle state is remembered, so a single-fish view without particles is not turned
         // on after sharing.
-        bool showAfterParticle = this.GameObjectParticle.activeSelf;
+        bool particleWasActive = this.GameObjectParticle.activeSelf;
         this.GameObjectButtonX.SetActive(false);
         this.GameObjectParticle.SetActive(false);
 
@@ -283,7 +283,7 @@ public class PopupShare : SingletonMono<PopupShare> {
         if (File.Exists(Application.persistentDataPath + "/ScreenShot.png"))
             NativeShare.Share(Application.persistentDataPath + "/ScreenShot.png", string.Empty, string.Empty, true, "nativeshare.fishingquest");
         this.GameObjectButtonX.SetActive(true);
-        this.GameObjectParticle.SetActive(showAfterParticle);
+        this.GameObjectParticle.SetActive(particleWasActive);
 
         this.CanvasMain.enabled = true;
         this.CanvasGame.enabled = true;

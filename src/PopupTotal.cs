@@ -62,7 +62,7 @@ public class PopupTotal : SingletonMono<PopupTotal> {
         this.RectTransformThis.anchoredPosition = Vector2.zero;
         this.RectTransformMoneyGroup.anchoredPosition = Vector2.zero;
         //Show money.
-        this.TextMoneyNow.text = SingletonMono<GameSystem>.Instance.NowMomneyText();
+        this.TextMoneyNow.text = SingletonMono<GameSystem>.Instance.NowMoneyText();
         this.AnimatorTextGoodJob.Play("Show");
         this.AnimatorTextMoney.Play("Show");
         //Play popup animation.

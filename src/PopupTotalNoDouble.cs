@@ -56,7 +56,7 @@ public class PopupTotalNoDouble : SingletonMono<PopupTotalNoDouble> {
         }
         this.RectTransformThis.anchoredPosition = Vector2.zero;
         this.RectTransformMoneyGroup.anchoredPosition = Vector2.zero;
-        this.TextMoneyNow.text = SingletonMono<GameSystem>.Instance.NowMomneyText();
+        this.TextMoneyNow.text = SingletonMono<GameSystem>.Instance.NowMoneyText();
         this.AnimatorTextGoodJob.Play("Show");
         this.AnimatorTextMoney.Play("Show");
         this.Earn = earn;
