@@ -68,14 +68,14 @@ public class AlbumElement : MonoBehaviour
         var color = Color.white;
         switch (SingletonTable<FishTable, FishData>.Instance.Rank(this.ID))
         {
-            case 0:
+            case (int)Rank.平民:
                 // Rank background colours: 0 gold, 1 blue, 2 purple; any other rank stays white.
                 ColorUtility.TryParseHtmlString("#e8b854", out color);
                 break;
-            case 1:
+            case (int)Rank.稀有:
                 ColorUtility.TryParseHtmlString("#6c74bf", out color);
                 break;
-            case 2:
+            case (int)Rank.史詩:
                 ColorUtility.TryParseHtmlString("#9e75b2", out color);
                 break;
         }

@@ -30,22 +30,22 @@ public class FishObjectSave
     public bool IsCD_Finish()
     {
         // Rank 0 fish never wait on a cooldown.
-        return DateTime.Compare(UnbiasedTime.Instance.Now(), this.CD_End) >= 0 || SingletonTable<FishTable, FishData>.Instance.Rank(this.ID) == 0;
+        return DateTime.Compare(UnbiasedTime.Instance.Now(), this.CD_End) >= 0 || SingletonTable<FishTable, FishData>.Instance.Rank(this.ID) == (int)Rank.平民;
     }
     public bool IsFull()
     {
-        return (this.State.IndexOf(0) == -1);
+        return (this.State.IndexOf((int)FishGetState.throwOut) == -1);
     }
     public int EmptyCount()
     {
-        return this.State.FindAll(state => state == 0).Count;
+        return this.State.FindAll(state => state == (int)FishGetState.throwOut).Count;
     }
     public bool HaveGold()
     {
-        return !(this.State.IndexOf(2) == -1);
+        return !(this.State.IndexOf((int)FishGetState.golden) == -1);
     }
     public int GoldIndex()
     {
-        return this.State.IndexOf(2);
+        return this.State.IndexOf((int)FishGetState.golden);
     }
 }

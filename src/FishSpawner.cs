@@ -58,14 +58,14 @@ public class FishSpawner : SingletonMono<FishSpawner> {
         // Only common ids from the request are respawned here; rare and epic ids come from the
         // loop below, which respawns every non-common table id already within the current depth.
         for (int i = 0; i < needCloneID.Count; i++) {
-            if (SingletonTable<FishTable, FishData>.Instance.Rank(needCloneID[i]) == 0) {
+            if (SingletonTable<FishTable, FishData>.Instance.Rank(needCloneID[i]) == (int)Rank.平民) {
                 StartCoroutine(CloneFishAfterTotalCoroutine(needCloneID[i]));
             }
         }
         for (int i = 0; i < ListFish.Count; i++) {
 
             // Unlike the other spawn paths, this check uses DeepMin with no 10 m allowance.
-            if (SingletonTable<FishTable, FishData>.Instance.Rank(ListFish[i]) != 0 && SingletonMono<GameSystem>.Instance.Deep >= SingletonTable<FishTable, FishData>.Instance.DeepMin(ListFish[i])) {
+            if (SingletonTable<FishTable, FishData>.Instance.Rank(ListFish[i]) != (int)Rank.平民 && SingletonMono<GameSystem>.Instance.Deep >= SingletonTable<FishTable, FishData>.Instance.DeepMin(ListFish[i])) {
                 StartCoroutine(CloneFishAfterTotalCoroutine(ListFish[i]));
             }
         }
@@ -128,7 +128,7 @@ public class FishSpawner : SingletonMono<FishSpawner> {
     //複製增加的一般魚
     public void CloneAddOneCommon() {
         // Adds one more common fish per common id, in the slot after its MaxCount ones.
-        List<string> commonFish = SingletonTable<FishTable, FishData>.Instance.ListID.FindAll(id => SingletonTable<FishTable, FishData>.Instance.Rank(id) == 0);
+        List<string> commonFish = SingletonTable<FishTable, FishData>.Instance.ListID.FindAll(id => SingletonTable<FishTable, FishData>.Instance.Rank(id) == (int)Rank.平民);
         for (int i = 0; i < commonFish.Count; i++) {
             FishObjectsCommon.Add(CloneFishObject(commonFish[i], SingletonTable<FishTable, FishData>.Instance.MaxCount(commonFish[i])));
         }
@@ -151,13 +151,13 @@ public class FishSpawner : SingletonMono<FishSpawner> {
         // bonus.
         for (int j = 0; j < SingletonTable<FishTable, FishData>.Instance.MaxCount(id); j++) {
             switch (SingletonTable<FishTable, FishData>.Instance.Rank(id)) {
-                case 0:
+                case (int)Rank.平民:
                     FishObjectsCommon.Add(CloneFishObject(id, j));
                     break;
-                case 1:
+                case (int)Rank.稀有:
                     FishObjectsRare.Add(CloneFishObject(id, j));
                     break;
-                case 2:
+                case (int)Rank.史詩:
                     FishObjectsEpic.Add(CloneFishObject(id, j));
                     break;
             }
@@ -172,7 +172,7 @@ public class FishSpawner : SingletonMono<FishSpawner> {
         if (SingletonMono<GameSystem>.Instance.Deep < SingletonTable<FishTable, FishData>.Instance.DeepMin(id) - 10) { //10是允許誤差
             yield break;
         }
-        if (SingletonTable<FishTable, FishData>.Instance.Rank(id) == 0) {
+        if (SingletonTable<FishTable, FishData>.Instance.Rank(id) == (int)Rank.平民) {
             int count = SingletonTable<FishTable, FishData>.Instance.MaxCount(id);
             // Album page-5 reward adds one extra common fish per id.
             if (Singleton<PlayerDataSystem>.Instance.IsAlbumFinishAndGetPage5) {
@@ -182,25 +182,25 @@ public class FishSpawner : SingletonMono<FishSpawner> {
                 FishObjectsCommon.Add(CloneFishObject(id, j));
                 yield return null;
             }
-            yield return SetGold(id, 0);
-        } else if (SingletonTable<FishTable, FishData>.Instance.Rank(id) == 1) {
+            yield return SetGold(id, (byte)Rank.平民);
+        } else if (SingletonTable<FishTable, FishData>.Instance.Rank(id) == (int)Rank.稀有) {
             // The saved state list gives one slot per rare fish: 0 spawns only after the cooldown
             // and while below AppearCount, 1 always spawns, and 2 always spawns already golden.
             FishObjectSave saveData = Singleton<PlayerDataSystem>.Instance.GetFishObjectRareSave()[id];
             int countNow = 0;
             int countMax = SingletonTable<FishTable, FishData>.Instance.AppearCount(id);
             for (int j = 0; j < saveData.State.Count; j++) {
-                if (saveData.State[j] == 0) {
+                if (saveData.State[j] == (int)FishGetState.throwOut) {
                     if (saveData.IsCD_Finish()) {
                         if (countNow < countMax) {
                             FishObjectsRare.Add(CloneFishObject(id, j));
                             countNow++;
                         }
                     }
-                } else if (saveData.State[j] == 1) {
+                } else if (saveData.State[j] == (int)FishGetState.jump) {
                     FishObjectsRare.Add(CloneFishObject(id, j));
                 }
-                if (saveData.State[j] == 2) {
+                if (saveData.State[j] == (int)FishGetState.golden) {
                     FishObjectsRare.Add(CloneFishObject(id, j));
                     FishObjectsRare[FishObjectsRare.Count - 1].SetGolden();
                 }
@@ -209,7 +209,7 @@ public class FishSpawner : SingletonMono<FishSpawner> {
             // A new golden roll happens only when the cooldown is over, so a reload during the
             // cooldown adds no gold.
             if (saveData.IsCD_Finish()) {
-                yield return SetGold(id, 1);
+                yield return SetGold(id, (byte)Rank.稀有);
             }
             // If fewer fish than AppearCount spawned and the rare set is not full, a new cooldown
             // starts.
@@ -217,29 +217,29 @@ public class FishSpawner : SingletonMono<FishSpawner> {
                 Singleton<PlayerDataSystem>.Instance.SetRareCD(id);
             }
 
-        } else if (SingletonTable<FishTable, FishData>.Instance.Rank(id) == 2) {
+        } else if (SingletonTable<FishTable, FishData>.Instance.Rank(id) == (int)Rank.史詩) {
             FishObjectSave saveData = Singleton<PlayerDataSystem>.Instance.GetFishObjectEpicSave()[id];
             int countNow = 0;
             int countMax = SingletonTable<FishTable, FishData>.Instance.AppearCount(id);
             for (int j = 0; j < saveData.State.Count; j++) {
-                if (saveData.State[j] == 0) {
+                if (saveData.State[j] == (int)FishGetState.throwOut) {
                     if (saveData.IsCD_Finish()) {
                         if (countNow < countMax) {
                             FishObjectsEpic.Add(CloneFishObject(id, j));
                             countNow++;
                         }
                     }
-                } else if (saveData.State[j] == 1) {
+                } else if (saveData.State[j] == (int)FishGetState.jump) {
                     FishObjectsEpic.Add(CloneFishObject(id, j));
                 }
-                if (saveData.State[j] == 2) {
+                if (saveData.State[j] == (int)FishGetState.golden) {
                     FishObjectsEpic.Add(CloneFishObject(id, j));
                     FishObjectsEpic[FishObjectsEpic.Count - 1].SetGolden();
                 }
                 yield return null;
             }
             if (saveData.IsCD_Finish()) {
-                yield return SetGold(id, 2);
+                yield return SetGold(id, (byte)Rank.史詩);
             }
             if (countNow < countMax && !Singleton<PlayerDataSystem>.Instance.EpicFull(id)) {
                 Singleton<PlayerDataSystem>.Instance.SetEpicCD(id);
@@ -267,7 +267,7 @@ public class FishSpawner : SingletonMono<FishSpawner> {
             }
         }
         float startTime = Time.time;
-        if (SingletonTable<FishTable, FishData>.Instance.Rank(id) == 0) { //Common                           
+        if (SingletonTable<FishTable, FishData>.Instance.Rank(id) == (int)Rank.平民) { //Common                           
             int count = SingletonTable<FishTable, FishData>.Instance.MaxCount(id);
             if (Singleton<PlayerDataSystem>.Instance.IsAlbumFinishAndGetPage5) {
                 count++;
@@ -276,15 +276,15 @@ public class FishSpawner : SingletonMono<FishSpawner> {
                 FishObjectsCommon.Add(CloneFishObject(id, j));
                 yield return null;
             }
-            yield return SetGold(id, 0);
-        } else if (SingletonTable<FishTable, FishData>.Instance.Rank(id) == 1) { //Rare
+            yield return SetGold(id, (byte)Rank.平民);
+        } else if (SingletonTable<FishTable, FishData>.Instance.Rank(id) == (int)Rank.稀有) { //Rare
             FishObjectSave saveData = Singleton<PlayerDataSystem>.Instance.GetFishObjectRareSave()[id];
             int countNow = 0;
             int countMax = SingletonTable<FishTable, FishData>.Instance.AppearCount(id);
             // Unlike the load path, only state-0 slots are cloned here; state 1 and 2 slots are
             // not respawned.
             for (int j = 0; j < saveData.State.Count; j++) {
-                if (saveData.State[j] == 0) {
+                if (saveData.State[j] == (int)FishGetState.throwOut) {
                     if (saveData.IsCD_Finish()) {
                         if (countNow < countMax) {
                             FishObjectsRare.Add(CloneFishObject(id, j));
@@ -294,17 +294,17 @@ public class FishSpawner : SingletonMono<FishSpawner> {
                 }
             }
             if (saveData.IsCD_Finish()) {
-                yield return SetGold(id, 1);
+                yield return SetGold(id, (byte)Rank.稀有);
             }
             if (countNow < countMax && !Singleton<PlayerDataSystem>.Instance.RareFull(id)) {
                 Singleton<PlayerDataSystem>.Instance.SetRareCD(id);
             }
-        } else if (SingletonTable<FishTable, FishData>.Instance.Rank(id) == 2) { //Epic
+        } else if (SingletonTable<FishTable, FishData>.Instance.Rank(id) == (int)Rank.史詩) { //Epic
             FishObjectSave saveData = Singleton<PlayerDataSystem>.Instance.GetFishObjectEpicSave()[id];
             int countNow = 0;
             int countMax = SingletonTable<FishTable, FishData>.Instance.AppearCount(id);
             for (int j = 0; j < saveData.State.Count; j++) {
-                if (saveData.State[j] == 0) {
+                if (saveData.State[j] == (int)FishGetState.throwOut) {
                     if (saveData.IsCD_Finish()) {
                         if (countNow < countMax) {
                             FishObjectsEpic.Add(CloneFishObject(id, j));
@@ -315,7 +315,7 @@ public class FishSpawner : SingletonMono<FishSpawner> {
                 yield return null;
             }
             if (saveData.IsCD_Finish()) {
-                yield return SetGold(id, 2);
+                yield return SetGold(id, (byte)Rank.史詩);
             }
             if (countNow < countMax && !Singleton<PlayerDataSystem>.Instance.EpicFull(id)) {
                 Singleton<PlayerDataSystem>.Instance.SetEpicCD(id);
@@ -349,13 +349,13 @@ public class FishSpawner : SingletonMono<FishSpawner> {
         }
         for (int i = 0; i < count; i++) {
             switch (SingletonTable<FishTable, FishData>.Instance.Rank(id)) {
-                case 0:
+                case (int)Rank.平民:
                     FishObjectsCommon.Add(CloneFishObject(id, i));
                     break;
-                case 1:
+                case (int)Rank.稀有:
                     FishObjectsRare.Add(CloneFishObject(id, i));
                     break;
-                case 2:
+                case (int)Rank.史詩:
                     FishObjectsEpic.Add(CloneFishObject(id, i));
                     break;
             }
@@ -389,9 +389,9 @@ public class FishSpawner : SingletonMono<FishSpawner> {
     /// </summary>
     /// <param name="id"></param>
     private void SetCD(string id) {
-        if (SingletonTable<FishTable, FishData>.Instance.Rank(id) == 1) {
+        if (SingletonTable<FishTable, FishData>.Instance.Rank(id) == (int)Rank.稀有) {
             Singleton<PlayerDataSystem>.Instance.SetRareCD(id);
-        } else if (SingletonTable<FishTable, FishData>.Instance.Rank(id) == 2) {
+        } else if (SingletonTable<FishTable, FishData>.Instance.Rank(id) == (int)Rank.史詩) {
             Singleton<PlayerDataSystem>.Instance.SetEpicCD(id);
         }
     }
@@ -413,7 +413,7 @@ public class FishSpawner : SingletonMono<FishSpawner> {
             // Album page-1 reward multiplies the table rate by 1.5, e.g. 10 becomes 15.
             rate *= 1.5f;
         }
-        if (rank == 0) {
+        if (rank == (int)Rank.平民) {
 
             List<FishObject> fishObjectsCommon = FishObjectsCommon.FindAll(fishObject => fishObject.ID == id);
             int randomIndex = Random.Range(0, fishObjectsCommon.Count);
@@ -445,7 +445,7 @@ public class FishSpawner : SingletonMono<FishSpawner> {
                 }
             }
 
-        } else if (rank == 1) {
+        } else if (rank == (int)Rank.稀有) {
             // Skipped while this rare id already has a golden fish saved, so at most one roll pass
             // adds gold for it.
             if (Singleton<PlayerDataSystem>.Instance.RareHaveGold(id) == false) {
@@ -473,7 +473,7 @@ public class FishSpawner : SingletonMono<FishSpawner> {
                 }
 
             }
-        } else if (rank == 2) {
+        } else if (rank == (int)Rank.史詩) {
             if (Singleton<PlayerDataSystem>.Instance.EpicHaveGold(id) == false) {
                 List<FishObject> fishObjectsEpic = FishObjectsEpic.FindAll(fishObject => fishObject.ID == id);
                 int randomIndex = Random.Range(0, fishObjectsEpic.Count);

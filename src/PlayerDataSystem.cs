@@ -197,11 +197,11 @@ public class PlayerDataSystem : Singleton<PlayerDataSystem>
         if (this.IsAlbumFinishAndGetPage5 == false) return;
         foreach (var item in this.PlayerData.FishObjectRareSave)
         {
-            item.Value.State.Add(0);
+            item.Value.State.Add((int)FishGetState.throwOut);
         }
         foreach (var item in this.PlayerData.FishObjectEpicSave)
         {
-            item.Value.State.Add(0);
+            item.Value.State.Add((int)FishGetState.throwOut);
         }
     }
 
@@ -297,11 +297,11 @@ public class PlayerDataSystem : Singleton<PlayerDataSystem>
         for (int i = 0; i < SingletonTable<FishTable, FishData>.Instance.ListID.Count; i++)
         {
             id = SingletonTable<FishTable, FishData>.Instance.ListID[i];
-            if (SingletonTable<FishTable, FishData>.Instance.Rank(id) == 1)
+            if (SingletonTable<FishTable, FishData>.Instance.Rank(id) == (int)Rank.稀有)
             {
                 this.PlayerData.FishObjectRareSave.Add(id, new FishObjectSave(id));
             }
-            else if (SingletonTable<FishTable, FishData>.Instance.Rank(id) == 2)
+            else if (SingletonTable<FishTable, FishData>.Instance.Rank(id) == (int)Rank.史詩)
             {
                 this.PlayerData.FishObjectEpicSave.Add(id, new FishObjectSave(id));
             }
@@ -316,7 +316,7 @@ public class PlayerDataSystem : Singleton<PlayerDataSystem>
         for (int i = 0; i < SingletonTable<FishTable, FishData>.Instance.ListID.Count; i++)
         {
             id = SingletonTable<FishTable, FishData>.Instance.ListID[i];
-            if (this.PlayerData.FishObjectRareSave.ContainsKey(id) == false && SingletonTable<FishTable, FishData>.Instance.Rank(id) == 1)
+            if (this.PlayerData.FishObjectRareSave.ContainsKey(id) == false && SingletonTable<FishTable, FishData>.Instance.Rank(id) == (int)Rank.稀有)
             {
                 this.PlayerData.FishObjectRareSave.Add(id, new FishObjectSave(id));
             }
@@ -329,7 +329,7 @@ public class PlayerDataSystem : Singleton<PlayerDataSystem>
         for (int i = 0; i < SingletonTable<FishTable, FishData>.Instance.ListID.Count; i++)
         {
             id = SingletonTable<FishTable, FishData>.Instance.ListID[i];
-            if (this.PlayerData.FishObjectEpicSave.ContainsKey(id) == false && SingletonTable<FishTable, FishData>.Instance.Rank(id) == 2)
+            if (this.PlayerData.FishObjectEpicSave.ContainsKey(id) == false && SingletonTable<FishTable, FishData>.Instance.Rank(id) == (int)Rank.史詩)
             {
                 this.PlayerData.FishObjectEpicSave.Add(id, new FishObjectSave(id));
             }

@@ -190,19 +190,19 @@ public class PopupShare : SingletonMono<PopupShare> {
             ColorUtility.TryParseHtmlString("#B312FE", out purple);
         }
         switch (SingletonTable<FishTable, FishData>.Instance.Rank(id)) {
-            case 0:
+            case (int)Rank.平民:
                 this.TextRank.color = Color.clear;
                 this.TextRank.text = string.Empty;
                 this.ImageOutLine.sprite = null;
                 this.ImageOutLine.color = Color.clear;
                 break;
-            case 1:
+            case (int)Rank.稀有:
                 this.TextRank.color = blue;
                 this.TextRank.text = "Rare";
                 this.ImageOutLine.sprite = this.SpritesRankOutline[0];
                 this.ImageOutLine.color = Color.white;
                 break;
-            case 2:
+            case (int)Rank.史詩:
                 this.TextRank.color = purple;
                 this.TextRank.text = "Epic";
                 this.ImageOutLine.sprite = this.SpritesRankOutline[1];

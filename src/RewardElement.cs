@@ -38,11 +38,11 @@ public class RewardElement : MonoBehaviour
         // Ranks other than 1 and 2 keep the prefab text; golden overrides whatever the rank set.
         switch (SingletonTable<FishTable, FishData>.Instance.Rank(this.ID))
         {
-            case 1:
+            case (int)Rank.稀有:
                 this.TextRank.text = " rare";
                 this.TextRank.color = new Color(0.211764708f, 0.28627452f, 1f, 1f);
                 break;
-            case 2:
+            case (int)Rank.史詩:
                 this.TextRank.text = " epic";
                 this.TextRank.color = new Color(0.7019608f, 0.07058824f, 0.99607843f, 1f);
                 break;
