@@ -344,7 +344,6 @@ public class BackgroundControl : SingletonMono<BackgroundControl>
         {
             yield break;
         }
-        bool isDo = false;
-        DoTimeCheckSkip(out isDo);
+        DoTimeCheckSkip(out _);
     }
 }

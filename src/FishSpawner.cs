@@ -21,7 +21,6 @@ public class FishSpawner : SingletonMono<FishSpawner> {
     }
     //甦醒時複製漁類
     private void CloneFishAwake() {
-        float startTime = Time.time;
         for (int i = 0; i < ListFish.Count; i++) {
             if (PlayerPrefsManager.IsNewData) {
                 StartCoroutine(CloneFishAwakeNewGame(ListFish[i]));
@@ -398,7 +397,7 @@ public class FishSpawner : SingletonMono<FishSpawner> {
     /// <summary>
     /// 設置金魚
     /// </summary>
-    /// <param name="id">Fish Name</param>
+    /// <param name="id">Fish ID</param>
     /// <param name="rank">Common(0), Rare(1), Epic(2)</param>
 
     //2.以下複製時是否出現金魚有關
@@ -501,7 +500,7 @@ public class FishSpawner : SingletonMono<FishSpawner> {
         }
     }
     /// <summary>
-    /// Clamps randomNum into 0..lastIndex; the lower bound wins only when lastIndex is below 0.
+    /// Clamps randomNum into 0..lastIndex; when lastIndex is below 0 the result is lastIndex.
     /// </summary>
     private int CheckOutOfRange(int randomNum, int lastIndex) {
         if (randomNum < 0) { randomNum = 0; }

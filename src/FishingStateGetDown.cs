@@ -112,8 +112,8 @@ public class FishingStateGetDown : IFishingState
             return;
         }
 
-        // A double tap only counts after the map has scrolled 25, so the throw tap itself can't
-        // trigger it.
+        // A double tap only counts once the map is at y 25, 50 above its rest at -25, so the
+        // throw tap itself can't trigger it.
         if (Fisher.TransformFishMap.position.y < 25)
         {
             DoubleClickTimer = 0;

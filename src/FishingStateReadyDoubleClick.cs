@@ -47,7 +47,7 @@ public class FishingStateReadyDoubleClick : IFishingState
                 FishingStateContext.SetState(new FishingStateGetDownSpeedDown(FishingStateContext, Fisher));
             }
 
-            // This also runs in the same frame as a successful tap; it only resets the timer.
+            // Resets the check once the 0.3 s window has passed without a second tap.
             if (DoubleClickTimer > DoubleClickCheckTime)
             {
                 DoubleClickTimer = 0;

@@ -48,7 +48,7 @@ public class NotificationManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Do All Push.
+    /// Schedules the 24 h and 48 h reminders.
     /// </summary>
     void DoPush()
     {
@@ -61,9 +61,7 @@ public class NotificationManager : MonoBehaviour
 
     private void PushLeave5H()
     {
-        float random = Random.Range(0f, 1f);
-
-        if (random <= 0.5f)
+        if (Random.Range(0f, 1f) <= 0.5f)
         {
             Manager.Instance.ScheduleNotification(UnbiasedTime.Instance.Now().AddHours(5), "Fishing Quest", "You have earned lots of money.", 2, null, "fishingquest");
         }

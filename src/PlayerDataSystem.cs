@@ -30,7 +30,7 @@ public class PlayerDataSystem : Singleton<PlayerDataSystem>
         set
         {
             this.PlayerData.Money = value;
-            // Clamps to 999,999,999,999,999,999 (just under long.MaxValue), so a caller adding to
+            // Clamps to 999,999,999,999,999,999 (an 18-digit cap), so a caller adding to
             // a huge balance is capped here.
             if (this.PlayerData.Money >= 999999999999999999) this.PlayerData.Money = 999999999999999999;
             // Negative results, e.g. spending more than the balance, are stored as 0 rather than

@@ -135,9 +135,9 @@ public class PopupAlbum : SingletonMono<PopupAlbum>
             return;
         }
         // Each page follows the same order: open the gift, set its claim flag, refresh this page's
-        // button, then refresh the main album button. Reversing the first two would still show
-        // "can claim" after a claim. Any later click on a claimed page only reopens the static
-        // gift view.
+        // button, then refresh the main album button. Refreshing before setting the flag would
+        // still show "can claim" after a claim. Any later click on a claimed page only reopens the
+        // static gift view.
         if (nowPage == 0 && !Singleton<PlayerDataSystem>.Instance.IsAlbumFinishAndGetPage1)
         {
             Debug.Log("Get 1");

@@ -112,7 +112,7 @@ public class PopupOpenGift : SingletonMono<PopupOpenGift>
     }
 
     /// <summary>
-    /// Timed reveal sequence of about 2.4 seconds; IsRunAnimate stays true throughout so the Escape
+    /// Timed reveal sequence of about 2.1 seconds; IsRunAnimate stays true throughout so the Escape
     /// key cannot close the popup mid-sequence.
     /// </summary>
     private IEnumerator PlayGift(RectTransform rectTransformBuff)

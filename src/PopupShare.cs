@@ -143,8 +143,7 @@ public class PopupShare : SingletonMono<PopupShare> {
             Destroy(this.CloneFishUI);
             this.CloneFishUI = null;
         }
-        // The scale is reset before parenting the clone, so worldPositionStays false uses a
-        // neutral parent scale. The per-fish PictureScale is applied afterwards.
+        // The per-fish PictureScale is applied to the anchor after the clone is parented.
         this.RectTransformFishAnchor.localScale = Vector3.one;
         this.CloneFishUI = Instantiate(Resources.Load<GameObject>("FishUI/" + SingletonTable<FishTable, FishData>.Instance.Name(id)));
         this.CloneFishUI.transform.SetParent(this.RectTransformFishAnchor, worldPositionStays: false);
@@ -152,7 +151,7 @@ public class PopupShare : SingletonMono<PopupShare> {
         this.RectTransformFishAnchor.localScale = Vector3.one * SingletonTable<FishTable, FishData>.Instance.PictureScale(id);
         this.TextName.text = SingletonTable<FishTable, FishData>.Instance.NameLocal(id);
         this.TextSize.text = SingletonTable<FishTable, FishData>.Instance.Size(id).ToString() + "m";
-        // The star is hidden when the fish is a new golden one, and shown otherwise.
+        // The star shows only when a golden one of this fish is already owned.
         this.ImageStar.color = Singleton<PlayerDataSystem>.Instance.CheckIsNewGolden(id) ? Color.clear : Color.white;
         this.ShowRank(id, isNew);
         //保留(特殊魚第一次的判斷)
@@ -272,7 +271,6 @@ public class PopupShare : SingletonMono<PopupShare> {
         this.CanvasLogo.enabled = true;
         while (!File.Exists(Application.persistentDataPath + "/ScreenShot.png")) {
             yield return waitForSeconds;
-            //Timer + dltTime.
             Timer += Time.deltaTime;
             if (Timer >= 5f)
                 break;

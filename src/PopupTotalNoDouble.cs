@@ -100,7 +100,7 @@ public class PopupTotalNoDouble : SingletonMono<PopupTotalNoDouble> {
     public void EscapeDo() {
         this.HidePopup();
     }
-    //ButtonGetIt.
+    //HideBlock.
     private void DoHide(GameObject gameObjectClick) {
         if (CanClose) {
             this.HidePopup();

@@ -23,10 +23,8 @@ public class ScaleGroup : UpdateMono {
     /// Label i gets -28 - 50*i and 50*(i+1). For example, i = 2 gives -128 and 150.
     /// </summary>
     private void SetElements() {
-        int counter = 0;
         for (int i = 0; i < this.ScaleElements.Length; i++) {
-            this.ScaleElements[i].SetData(-28 - (counter * 50), (counter + 1) * 50);
-            counter++;
+            this.ScaleElements[i].SetData(-28 - (i * 50), (i + 1) * 50);
         }
     }
     #endregion

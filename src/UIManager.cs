@@ -228,7 +228,7 @@ public class UIManager : SingletonMono<UIManager>
 
     #endregion
 
-    #region Money
+    #region Reward
 
     private void BuyReward(GameObject gameObjectClick)
     {
