@@ -70,7 +70,7 @@ public class FishSpawner : SingletonMono<FishSpawner> {
         }
     }
     //複製漁類，在潛水深度更新之後
-    public void CLoneFishAfterUpdateDeep(uint oldDeep, uint newDeep) {
+    public void CloneFishAfterUpdateDeep(uint oldDeep, uint newDeep) {
         for (int i = 0; i < ListFish.Count; i++) {
             float minDeep = SingletonTable<FishTable, FishData>.Instance.DeepMin(ListFish[i]);
             //將生魚最小高度在此次潛水時顯現的生魚複製出來

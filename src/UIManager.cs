@@ -149,7 +149,7 @@ public class UIManager : SingletonMono<UIManager>
         Singleton<PlayerDataSystem>.Instance.DeepLevel++;
 
         uint newDeep = SingletonMono<GameSystem>.Instance.Deep;
-        SingletonMono<FishSpawner>.Instance.CLoneFishAfterUpdateDeep(oldDeep, newDeep);
+        SingletonMono<FishSpawner>.Instance.CloneFishAfterUpdateDeep(oldDeep, newDeep);
 
         SetDeep();
 
