@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -63,8 +64,20 @@ public sealed class Game : IDisposable
         return this;
     }
 
-    /// <summary>Casts and steers the hook across the screen while it reels up.</summary>
-    public Game Cast() => Do("click UIManager.GameObjectTapPlay", "wait 2.5", "drag 1 0.6", "drag -1 1.2", "drag 1 1.2", "drag -1 1.2");
+    /// <summary>Casts and steers the hook across the screen while it reels up, until the catch is
+    /// counted. A trip that brings nothing up is cast again, up to five times, as a player would.</summary>
+    public Game Cast()
+    {
+        var caught = (List<GetFishState>)Field(Find<Fisher>(), "GetFishStateList");
+        for (int trip = 0; trip < 5; trip++)
+        {
+            Do("click UIManager.GameObjectTapPlay", "wait 2.5", "drag 1 0.6", "drag -1 1.2", "drag 1 1.2", "drag -1 1.2",
+                "until TotalShowNewFish|TotalPlayFishAward");
+            if (caught.Count > 0) break;
+            Do("until Idle");
+        }
+        return this;
+    }
 
     /// <summary>Waits for the catch to settle, closes the new-fish cards, and stops at the total popup.</summary>
     public Game Settle() => Do("until TotalShowNewFish|TotalPlayFishAward", "click PopupShare.GameObjectButtonX",

@@ -77,7 +77,7 @@ public class JobTests
         // A trip that catches nothing shows no popup and returns to idle.
         game.Run(() => Array.ForEach(Game.FindAll<FishObject>(), f => UnityEngine.Object.Destroy(f.gameObject))).Do("wait 0.1");
         long money = Game.Data.Money;
-        game.Cast().Do("until Idle", "show");
+        game.Do("click UIManager.GameObjectTapPlay", "until Idle", "show");
         Assert.Equal(money, Game.Data.Money);
         Assert.False(Game.Find<PopupTotalNoDouble>().IsOpen);
     }
